@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
+using PongoutData;
+
+namespace Pongout.World
+{
+    /// <summary>
+    /// Singleton that lists level names by player count and match type and loads levels by name or
+    /// index.
+    /// </summary>
+    public class LevelManager
+    {
+        // purpose: allows for the searching of levels in the game.
+        private static LevelManager instance;
+        private List<Level> levels;
+        private LevelManagerContent myContent;
+
+        public static LevelManager Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new LevelManager();
+                }
+                return instance;
+            }
+        }
+        private ContentManager content;
+
+        public LevelManagerContent ContentFile
+        {
+            get
+            { return myContent; }
+            set
+            { myContent = value; }
+        }
+
+        private LevelManager()
+        {
+            levels = new List<Level>();
+        }
+
+        /// <summary>
+        /// Must run before GetLevel, which loads through the stored content manager.
+        /// </summary>
+        public void loadLevels(ContentManager content)
+        {
+            this.content = content;
+            Level.ContentManager = content;
+        }
+
+        public List<string> LevelNames(PongoutData.Game_Mode players)
+        {
+            List<string> namelist = new List<string>();
+
+            foreach (Level l in levels)
+            {
+                if (l.Modes == players)
+                {
+                    namelist.Add(l.Name);
+                }
+            }
+            return namelist;
+        }
+
+        /// <summary>
+        /// Returns names of levels whose index appears in both the player-count list and the
+        /// match-type list, in player-list order without duplicates; an unknown mode gives an empty
+        /// result.
+        /// </summary>
+        public List<string> LevelNames(PongoutData.Game_Mode players, PongoutData.Game_Mode gameType)
+        {
+            List<string> namelist = new List<string>();
+            List<int> playerlist;
+            List<int> fgtlist;
+
+            List<int> indexlist = new List<int>();
+
+            switch (players)
+            {
+                case PongoutData.Game_Mode.one_player:
+                    playerlist = myContent.OnePlayer;
+                    break;
+                case PongoutData.Game_Mode.two_player:
+                    playerlist = myContent.TwoPlayer;
+                    break;
+                case PongoutData.Game_Mode.three_player:
+                    playerlist = myContent.ThreePlayer;
+                    break;
+                case PongoutData.Game_Mode.four_player:
+                    playerlist = myContent.FourPlayer;
+                    break;
+                default:
+                    playerlist = new List<int>();
+                    break;
+            }
+            switch (gameType)
+            {
+                case PongoutData.Game_Mode.life_baddle:
+                    fgtlist = myContent.LifeBaddle;
+                    break;
+                case PongoutData.Game_Mode.tag_baddle:
+                    fgtlist =  myContent.TagBaddle;
+                    break;
+                case PongoutData.Game_Mode.point_baddle:
+                    fgtlist = myContent.PointBaddle;
+                    break;
+                default:
+                    fgtlist = new List<int>();
+                    break;
+            }
+
+            foreach (int i in playerlist)
+            {
+                foreach (int j in fgtlist)
+                {
+                    // The Contains check keeps an index that repeats in either list from being
+                    // added twice.
+                    if (i == j && !(indexlist.Contains(i)))
+                    {
+                        indexlist.Add(i);
+                    }
+                }
+            }
+            
+            foreach (int i in indexlist)
+            {
+                namelist.Add(myContent.LevelNames[i]);
+            }
+
+            return namelist;
+        }
+
+        public Level GetLevel(string name)
+        {
+            // The name must match an asset under XmlLevels, or the content manager throws.
+            LevelContent v = content.Load<LevelContent>("XmlLevels\\" + name);
+
+            return new Level(v);
+        }
+        public Level GetLevel(int index)
+        {
+            string name = myContent.LevelNames[index];
+            return GetLevel(name);
+        }
+
+        /// <summary>
+        /// Gives -1 when the level name is not in the catalogue.
+        /// </summary>
+        public int LevelIndex(Level level)
+        {
+            return myContent.LevelNames.IndexOf(level.Name);
+        }
+    }
+}
