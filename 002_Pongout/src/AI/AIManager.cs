@@ -64,7 +64,7 @@ namespace Pongout.AI
 
         #region IUpdateable Members
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         /// <summary>
         /// Always true with no setter. UpdateOrder is always 0, and neither changed event is ever
@@ -80,7 +80,7 @@ namespace Pongout.AI
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
     }

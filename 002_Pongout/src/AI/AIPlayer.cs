@@ -598,9 +598,9 @@ namespace Pongout.AI
             get { return 0; }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 

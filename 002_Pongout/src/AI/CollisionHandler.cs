@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Pongout.Objects;
-using Pongout.Physics.Shapes;
 using Pongout.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

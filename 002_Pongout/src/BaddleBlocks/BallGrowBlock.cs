@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using Pongout.World;
 using Pongout.Physics;
 using Pongout.Screens;
-using Pongout.Screens.Entities;
 
 namespace Pongout.BaddleBlocks
 {

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Pongout.Objects;
 using Pongout.World;
-using Pongout.Networking.Packets;
 using Pongout.Networking;
 using Pongout.Physics;
 

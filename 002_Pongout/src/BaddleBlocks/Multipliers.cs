@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Pongout.Util;
 using Pongout.World;
-using Pongout.BaddleBlocks.BaddleObjects;
 using Pongout.Physics;
 using Microsoft.Xna.Framework.Audio;
 

@@ -7,7 +7,6 @@ using SpriteSheetRuntime;
 using Pongout.World;
 using Pongout.Physics;
 using Pongout.Networking;
-using Pongout.MenuScreens;
 using PongoutData;
 
 namespace Pongout.Objects

@@ -129,7 +129,7 @@ namespace Pongout.Objects
         /// </summary>
         /// <param name="sBatch">The s batch.</param>
         /// <param name="cam">The cam.</param>
-        public override void draw(SpriteBatch sBatch, Pongout.World.Camera cam)
+        public override void draw(SpriteBatch sBatch, global::Pongout.World.Camera cam)
         {
             base.draw(sBatch, cam);
 

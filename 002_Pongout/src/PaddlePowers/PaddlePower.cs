@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Pongout.World;
 using Microsoft.Xna.Framework.Graphics;
 using Pongout.Physics;
-using Pongout.MenuScreens;
 using Pongout.Networking;
 using Pongout.Objects;
 using SpriteSheetRuntime;

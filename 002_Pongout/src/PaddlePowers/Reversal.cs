@@ -1,6 +1,5 @@
 using System.Linq;
 using Pongout.World;
-using Pongout.SpriteGraphics;
 using Microsoft.Xna.Framework;
 using Pongout.Sound;
 

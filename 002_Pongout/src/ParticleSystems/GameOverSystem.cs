@@ -29,7 +29,7 @@ namespace Pongout.ParticleSystems
             maxNumParticles = 7;
             minRotationSpeed = -MathHelper.PiOver4 / 2.0f;
             maxRotationSpeed = MathHelper.PiOver4 / 2.0f;
-            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            spriteBlendMode = BlendState.AlphaBlend;
         }
 
         protected override Vector2 PickRandomDirection()

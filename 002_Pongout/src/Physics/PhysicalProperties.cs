@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Pongout.Physics.Input;
 using Pongout.Physics;
 using Pongout.Objects;
 using Pongout.World;

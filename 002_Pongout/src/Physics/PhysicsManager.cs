@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Pongout.World;
 using Pongout.Objects;
 using Pongout.AI;
-using Pongout.Pickups;
 using Pongout.PaddlePowers;
 using Pongout.Networking;
 using SpriteSheetRuntime;

@@ -146,7 +146,7 @@ namespace Pongout.Screens
             
             // The panel fades with the screen transition; base.Draw then draws the buttons on top
             // of it.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
             
             spriteBatch.Begin();
 

@@ -8,9 +8,7 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using PongoutData;
-using WidgetLibrary;
 using Pongout.Sound;
 
 namespace Pongout.Screens

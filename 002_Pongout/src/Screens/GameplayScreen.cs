@@ -20,7 +20,6 @@ using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Input;
 using Pongout.GUI;
 using Pongout.AI.Modes;
-using PongoutData.UserFile;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace Pongout.Screens

@@ -127,7 +127,7 @@ namespace Pongout.Screens
         }
 
 
-        public override void HandleInput(Pongout.StateManager.InputState input)
+        public override void HandleInput(global::Pongout.StateManager.InputState input)
         {
             //we dont want to have input here, other wise the loading screen will block the splash handle input
         }

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using Pongout.StateManager;
 using Pongout.Util;
 using Pongout.Input;
@@ -562,7 +561,7 @@ namespace Pongout.Screens
             string title = "Lobby";
             Vector2 titlePosition = new Vector2(533, 80);
             Vector2 titleOrigin = font.MeasureString(title) / 2;
-            Color titleColor = new Color(192, 192, 192, TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
             // The title rises by up to 100 px during transitions.

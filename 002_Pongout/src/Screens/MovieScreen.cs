@@ -121,7 +121,7 @@ namespace Pongout.Screens
 
             // Blending is off for the video frame so it is drawn opaque; text uses a second batch
             // with default blending.
-            spriteBatch.Begin(SpriteBlendMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
             if (played)
             {

@@ -16,7 +16,7 @@ namespace Pongout.Screens
     /// The list is scollable up or down and each time a different selection is chosen 
     /// SelectionChanged event is triggered.
     /// </summary>
-    class ScrollPanel : Pongout.Screens.MenuComponent
+    class ScrollPanel : global::Pongout.Screens.MenuComponent
     {
         /*Data holders*/
         private List<string> list; /*list of strings to be put in ScrollPanel*/

@@ -6,18 +6,8 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Pongout.StateManager;
 using Pongout.Objects;
-using Pongout.Particles;
-using Pongout.Particles.Emitters;
 using Pongout.Physics;
-using Pongout.Broadcast;
-using Pongout.Objects.Gates;
-using Pongout.Objects.ForceFields;
-using Pongout.Objects.Paddles;
-using Pongout.Objects.Baddles;
-using Pongout.Objects.PaddlePowers;
 using Pongout.Objects.Obstacles;
-using Pongout.Scores;
-using Pongout.Objects.Powerup;
 using Pongout.Screens;
 namespace Pongout.Screens
 {

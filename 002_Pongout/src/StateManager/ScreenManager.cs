@@ -303,7 +303,7 @@ namespace Pongout.StateManager
             spriteBatch.Begin();
             spriteBatch.Draw(blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
-                             new Color(0, 0, 0, (byte)alpha));
+                             new Color((byte)0, (byte)0, (byte)0, (byte)alpha));
             spriteBatch.End();
         }
 

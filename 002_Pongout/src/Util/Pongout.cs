@@ -33,7 +33,7 @@ namespace Pongout.Util
             base.Update(gameTime);
             // Uses real elapsed time so the reading reflects actual frames drawn even when game
             // time runs at a fixed step.
-            var elapsed = (float)gameTime.ElapsedRealTime.TotalSeconds;
+            var elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             this.framecount++;
             this.timeSinceLastUpdate += elapsed;
@@ -201,7 +201,7 @@ namespace Pongout.Screens
 
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             spriteBatch.Begin();
 
@@ -853,7 +853,7 @@ namespace Pongout.ParticleSystems {
             maxRotationSpeed = MathHelper.Pi;
 
 
-            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            spriteBlendMode = BlendState.AlphaBlend;
 
         }
 

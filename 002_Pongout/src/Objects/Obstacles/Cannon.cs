@@ -45,7 +45,7 @@ namespace Pongout.Objects.Obstacles
             PhysicalInfo.WorldEffected = false;
             PhysicalInfo.Still = true;
             PhysicalInfo.Collideable = true;
-            poly = new Pongout.Physics.AABB(Width, Height);
+            poly = new global::Pongout.Physics.AABB(Width, Height);
             poly.centerOn(new Vector2(Width, Height) / 2 + Position);
             initDirection();
         }//constructor for static cannon
@@ -54,7 +54,7 @@ namespace Pongout.Objects.Obstacles
             PhysicalInfo.WorldEffected = false;
             PhysicalInfo.Still = true;
             PhysicalInfo.Collideable = true;
-            poly = new Pongout.Physics.AABB(Width, Height);
+            poly = new global::Pongout.Physics.AABB(Width, Height);
             poly.centerOn(new Vector2(Width, Height) / 2 + Position);
             initDirection();
         }//constructor for animated cannon

@@ -4,12 +4,8 @@ using Pongout.Physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
-using Pongout.Particles;
-using Pongout.Broadcast;
-using Pongout.Particles.Emitters;
 using SpriteSheetRuntime;
 using PongoutData;
-using Pongout.Scores;
 
 namespace Pongout.Objects.Obstacles
 {
