@@ -99,8 +99,8 @@ namespace Pongout.AI
             Vector2 newTarget = Target;
             switch (player.Side)
             {
-                case PlayerSide.LEFT:
-                case PlayerSide.RIGHT:
+                case PlayerSide.Left:
+                case PlayerSide.Right:
                     if (Target.Y > protectedArea.Bottom)
                     {
                         newTarget = new Vector2(Target.X, protectedArea.Bottom);
@@ -110,8 +110,8 @@ namespace Pongout.AI
                         newTarget = new Vector2(Target.X, protectedArea.Top);
                     }
                     break;
-                case PlayerSide.TOP:
-                case PlayerSide.BOTTOM:
+                case PlayerSide.Top:
+                case PlayerSide.Bottom:
                     if (Target.X < protectedArea.Left)
                     {
                         newTarget = new Vector2(protectedArea.Left, Target.Y);

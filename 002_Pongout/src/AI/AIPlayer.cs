@@ -691,7 +691,7 @@ namespace Pongout.AI
         {
             if (!player.PaddlePowerOnMe)
             {
-                if (power.Type == PADDLE_POWER_TYPE.SMOKE_SCREEN)
+                if (power.Type == PADDLE_POWER_TYPE.SmokeScreen)
                 {
 
 
@@ -742,7 +742,7 @@ namespace Pongout.AI
 
         /// <summary>
         /// For each of 13 lanes, records the first non-empty brick met from this side's edge, or
-        /// EMPTY if the lane has none. The Right and Bottom scans start at index 13, so the map
+        /// Empty if the lane has none. The Right and Bottom scans start at index 13, so the map
         /// must have at least 14 cells along that axis.
         /// </summary>
         public void fillFirstBrickList()
@@ -752,10 +752,10 @@ namespace Pongout.AI
                 case PlayerSide.Left:
                     for (int i = 0; i < 13; i++)
                     {
-                        Brick_Map_Type t = Brick_Map_Type.EMPTY;
+                        Brick_Map_Type t = Brick_Map_Type.Empty;
                         for (int x = 0; x < 13; x++)
                         {
-                            if (m_GameWorld.BrickMap[x, i] != Brick_Map_Type.EMPTY)
+                            if (m_GameWorld.BrickMap[x, i] != Brick_Map_Type.Empty)
                             {
                                 t = m_GameWorld.BrickMap[x, i];
                                 break;
@@ -767,10 +767,10 @@ namespace Pongout.AI
                 case PlayerSide.Right:
                     for (int i = 0; i < 13; i++)
                     {
-                        Brick_Map_Type t = Brick_Map_Type.EMPTY;
+                        Brick_Map_Type t = Brick_Map_Type.Empty;
                         for (int x = 13; x >= 0; x--)
                         {
-                            if (m_GameWorld.BrickMap[x, i] != Brick_Map_Type.EMPTY)
+                            if (m_GameWorld.BrickMap[x, i] != Brick_Map_Type.Empty)
                             {
                                 t = m_GameWorld.BrickMap[x, i];
                                 break;
@@ -782,10 +782,10 @@ namespace Pongout.AI
                 case PlayerSide.Top:
                     for (int i = 0; i < 13; i++)
                     {
-                        Brick_Map_Type t = Brick_Map_Type.EMPTY;
+                        Brick_Map_Type t = Brick_Map_Type.Empty;
                         for (int x = 0; x < 13; x++)
                         {
-                            if (m_GameWorld.BrickMap[i, x] != Brick_Map_Type.EMPTY)
+                            if (m_GameWorld.BrickMap[i, x] != Brick_Map_Type.Empty)
                             {
                                 t = m_GameWorld.BrickMap[i, x];
                                 break;
@@ -797,10 +797,10 @@ namespace Pongout.AI
                 case PlayerSide.Bottom:
                     for (int i = 0; i < 13; i++)
                     {
-                        Brick_Map_Type t = Brick_Map_Type.EMPTY;
+                        Brick_Map_Type t = Brick_Map_Type.Empty;
                         for (int x = 13; x >= 0; x--)
                         {
-                            if (m_GameWorld.BrickMap[i, x] != Brick_Map_Type.EMPTY)
+                            if (m_GameWorld.BrickMap[i, x] != Brick_Map_Type.Empty)
                             {
                                 t = m_GameWorld.BrickMap[i, x];
                                 break;
@@ -824,31 +824,31 @@ namespace Pongout.AI
             {
                 switch (m_FirstBricks[i])
                 {
-                    case Brick_Map_Type.BADDLE_BLOCK:
+                    case Brick_Map_Type.BaddleBlock:
                         weight[i] = BADDLE_BLOCK_WEIGHT;
                         totalWeight += BADDLE_BLOCK_WEIGHT;
                         break;
-                    case Brick_Map_Type.BASIC:
+                    case Brick_Map_Type.BasicBrick:
                         weight[i] = BASIC_BRICK_WEIGHT;
                         totalWeight += BASIC_BRICK_WEIGHT;
                         break;
-                    case Brick_Map_Type.EMPTY:
+                    case Brick_Map_Type.Empty:
                         weight[i] = EMPTY_WEIGHT;
                         totalWeight += EMPTY_WEIGHT;
                         break;
-                    case Brick_Map_Type.INVUNERABLE:
+                    case Brick_Map_Type.Invunerable:
                         weight[i] = INVUNERABLE_WEIGHT;
                         totalWeight += INVUNERABLE_WEIGHT;
                         break;
-                    case Brick_Map_Type.OBSTACLE:
+                    case Brick_Map_Type.Obstacle:
                         weight[i] = OBSTACLE_WEIGHT;
                         totalWeight += OBSTACLE_WEIGHT;
                         break;
-                    case Brick_Map_Type.POWER:
+                    case Brick_Map_Type.PaddlePower:
                         weight[i] = PADDLE_POWER_WEIGHT;
                         totalWeight += PADDLE_POWER_WEIGHT;
                         break;
-                    case Brick_Map_Type.TWO_TRI:
+                    case Brick_Map_Type.TwoTriangles:
                         weight[i] = TWO_TRI_WEIGHT;
                         totalWeight += TWO_TRI_WEIGHT;
                         break;
@@ -984,7 +984,7 @@ namespace Pongout.AI
             usePower = StoredPowers[paddlePowerIndex];
             switch (usePower.Type)
             {
-                case PADDLE_POWER_TYPE.BALL_COUNT:
+                case PADDLE_POWER_TYPE.BallSteal:
                     target = validTargets[0];
                     foreach (Player p in validTargets)
                     {
@@ -995,7 +995,7 @@ namespace Pongout.AI
                     }
                     break;
 
-                case PADDLE_POWER_TYPE.SCORE:
+                case PADDLE_POWER_TYPE.SlowMo:
                     target = validTargets[0];
                     foreach (Player p in validTargets)
                     {
@@ -1004,7 +1004,7 @@ namespace Pongout.AI
                     }
                     break;
 
-                case PADDLE_POWER_TYPE.TURN:
+                case PADDLE_POWER_TYPE.Reversal:
                     target = validTargets[0];
                     foreach (Player p in validTargets)
                     {
@@ -1013,7 +1013,7 @@ namespace Pongout.AI
                     }
                     break;
 
-                case PADDLE_POWER_TYPE.SMOKE_SCREEN:
+                case PADDLE_POWER_TYPE.SmokeScreen:
                     int targetIndex = m_Random.Next(0, validTargets.Count);
                     target = validTargets[targetIndex];
 

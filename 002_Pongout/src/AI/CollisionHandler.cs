@@ -236,7 +236,7 @@ namespace Pongout.AI
             ball.PhysicalInfo.Spin = 0.0f;
 
             // check to see if the brick had a baddle block
-            if (brick.BaddleBlock != null && brick.ptype != PongoutData.PowerupType.NONE)
+            if (brick.BaddleBlock != null && brick.ptype != PongoutData.PowerupType.None)
             {
                 // only do the baddle block stuff if it isnt sitting at 0
                 brick.BaddleBlock.doEffect(ball,world, collision, time);
@@ -246,7 +246,7 @@ namespace Pongout.AI
             Vector2 move;
             // A circle bounces along the line between the two centres. Other shapes bounce off the
             // normal of the edge that was hit, found by rotating the edge line 90 degrees.
-            if (brick.Type == PongoutData.BrickType.CIRCLE)
+            if (brick.Type == PongoutData.BrickType.Circle)
             {
                 move = ball.poly.CenterPoint - brick.poly.CenterPoint;
             }
@@ -285,7 +285,7 @@ namespace Pongout.AI
             if (brick.Invunerable == false)
             {
                 // check for tag mode
-                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.TAG)
+                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.TagBaddle)
                 {
                     // if this brick belongs to the player or if it is a baddle block
                     if (brick.Owner == ball.Owner || brick.BaddleBlock != null)
@@ -415,36 +415,36 @@ namespace Pongout.AI
             int pointer = 0;
             // The texture path depends on the brick shape. Triangles also depend on which way the
             // hypotenuse faces, because each orientation has its own image.
-            if (brick.btype == PongoutData.BrickType.BOX)
+            if (brick.btype == PongoutData.BrickType.Square)
             {
                 World.Level.StringTable.LoadTexture("Squares\\" + name, out pointer);
                 color = World.Level.StringTable.GetTexture(pointer);
             }
-            if (brick.btype == PongoutData.BrickType.CIRCLE)
+            if (brick.btype == PongoutData.BrickType.Circle)
             {
                 World.Level.StringTable.LoadTexture("Circles\\" + name, out pointer);
                 color = World.Level.StringTable.GetTexture(pointer);
             }
-            if (brick.btype == PongoutData.BrickType.TRIANGLE)
+            if (brick.btype == PongoutData.BrickType.Triangle)
             {
                 Triangle tri = (Triangle) brick;
 
-                if (tri.HypFacing == PongoutData.HYP_FACING.BOTTOM_LEFT)
+                if (tri.HypFacing == PongoutData.HYP_FACING.BottomLeft)
                 {
                     World.Level.StringTable.LoadTexture("Triangles\\BottomLeft\\" + name, out pointer);
                     color = World.Level.StringTable.GetTexture(pointer);
                 }
-                if (tri.HypFacing == PongoutData.HYP_FACING.BOTTOM_RIGHT)
+                if (tri.HypFacing == PongoutData.HYP_FACING.BottomRight)
                 {
                     World.Level.StringTable.LoadTexture("Triangles\\BottomRight\\" + name, out pointer);
                     color = World.Level.StringTable.GetTexture(pointer);
                 }
-                if (tri.HypFacing == PongoutData.HYP_FACING.TOP_LEFT)
+                if (tri.HypFacing == PongoutData.HYP_FACING.TopLeft)
                 {
                     World.Level.StringTable.LoadTexture("Triangles\\TopLeft\\" + name, out pointer);
                     color = World.Level.StringTable.GetTexture(pointer);
                 }
-                if (tri.HypFacing == PongoutData.HYP_FACING.TOP_RIGHT)
+                if (tri.HypFacing == PongoutData.HYP_FACING.TopRight)
                 {
                     World.Level.StringTable.LoadTexture("Triangles\\TopRight\\" + name, out pointer);
                     color = World.Level.StringTable.GetTexture(pointer);
@@ -767,7 +767,7 @@ namespace Pongout.AI
 
             Vector2 move;
             // if we are hitting a circle it doesn't count like a square
-            if (brick.Type == PongoutData.BrickType.CIRCLE)
+            if (brick.Type == PongoutData.BrickType.Circle)
             {
                 move = ball.poly.CenterPoint - brick.poly.CenterPoint;
             }
@@ -807,22 +807,22 @@ namespace Pongout.AI
             // create a paddle power based on the powerup
             switch (brick.PaddlePower.Type)
             {
-                case PongoutData.PADDLE_POWER_TYPE.SMOKE_SCREEN:
+                case PongoutData.PADDLE_POWER_TYPE.SmokeScreen:
                 {
                     pPower = new SmokeScreen(world,brick.PaddlePower.State);
                     break;
                 }
-                case PongoutData.PADDLE_POWER_TYPE.SLO_MO:
+                case PongoutData.PADDLE_POWER_TYPE.SlowMo:
                 {
                     pPower = new SlowMo(world, brick.PaddlePower.State);
                     break;
                 }
-                case PongoutData.PADDLE_POWER_TYPE.REVERSAL:
+                case PongoutData.PADDLE_POWER_TYPE.Reversal:
                 {
                     pPower = new Reversal(world, brick.PaddlePower.State);
                     break;
                 }
-                case PongoutData.PADDLE_POWER_TYPE.BALL_STEAL:
+                case PongoutData.PADDLE_POWER_TYPE.BallSteal:
                 {
                     pPower = new BallSteal(world, brick.PaddlePower.State);
                     break;

@@ -137,7 +137,7 @@ namespace Pongout.GUI
             scorePos.X -= font.MeasureString(players[0].score.ToString()).X;
 
            // In Battle Royale, a player with no lives left shows "Out" instead of a score.
-           if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+           if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
            {
                 if (players[0].Lives > 0)
                     sBatch.DrawString(font, players[0].score.ToString(), scorePos, Color.White);
@@ -199,7 +199,7 @@ namespace Pongout.GUI
                     sBatch.Draw(rightStatic, new Vector2(290, 243), Color.White);
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 Vector2 boxPos = new Vector2(206, 284);
                 // The lives count is centred in the box by starting at the box's centre and
@@ -224,7 +224,7 @@ namespace Pongout.GUI
             Vector2 scorePos = new Vector2(1125, 168);
             scorePos.X -= font.MeasureString(players[1].score.ToString()).X;
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 if (players[1].Lives > 0)
                     sBatch.DrawString(font, players[1].score.ToString(), scorePos, Color.White);
@@ -274,7 +274,7 @@ namespace Pongout.GUI
                     sBatch.Draw(rightStatic, new Vector2(1103, 234), Color.White);
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 Vector2 boxPos = new Vector2(1008, 285);
                 Vector2 textPos = boxPos + new Vector2(lifeBox.Width, lifeBox.Height) / 2;
@@ -297,7 +297,7 @@ namespace Pongout.GUI
             Vector2 scorePos = new Vector2(270, 455);
             scorePos.X -= font.MeasureString(players[2].score.ToString()).X;
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 if (players[2].Lives > 0)
                     sBatch.DrawString(font, players[2].score.ToString(), scorePos, Color.White);
@@ -347,7 +347,7 @@ namespace Pongout.GUI
                     sBatch.Draw(rightStatic, new Vector2(295, 517), Color.White);
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 Vector2 boxPos = new Vector2(205, 574);
                 Vector2 textPos = boxPos + new Vector2(lifeBox.Width, lifeBox.Height) / 2;
@@ -370,7 +370,7 @@ namespace Pongout.GUI
             Vector2 scorePos = new Vector2(1070, 457);
             scorePos.X -= font.MeasureString(players[3].score.ToString()).X;
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 if (players[3].Lives > 0)
                     sBatch.DrawString(font, players[3].score.ToString(), scorePos, Color.White);
@@ -421,7 +421,7 @@ namespace Pongout.GUI
                     sBatch.Draw(rightStatic, new Vector2(1106, 518), Color.White);
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.BATTLE_ROYALE)
+            if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
             {
                 Vector2 boxPos = new Vector2(1008, 569);
                 Vector2 textPos = boxPos + new Vector2(lifeBox.Width, lifeBox.Height) / 2;

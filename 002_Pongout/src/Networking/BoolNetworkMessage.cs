@@ -33,7 +33,7 @@ namespace Pongout.Networking
 
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.BoolMessage; }
+            get { return NetworkMessageType.Bool; }
         }
 
         public override void WritePacket(PacketWriter writer)

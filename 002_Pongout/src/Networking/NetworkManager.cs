@@ -166,37 +166,37 @@ namespace Pongout.Networking
                 // create the right message type
                 switch (msgType)
                 {
-                    case NetworkMessageType.BoolMessage:
+                    case NetworkMessageType.Bool:
                         msg = new BoolNetworkMessage(msgName);
                         break;
-                    case NetworkMessageType.stringMessage:
+                    case NetworkMessageType.TextList:
                         msg = new TextListNetworkMessage(msgName);
                         break;
                     case NetworkMessageType.ItemMessage:
                         msg = new ItemNetworkMessage(msgName);
                         break;
-                    case NetworkMessageType.ByteMessage:
+                    case NetworkMessageType.ByteList:
                         msg = new ByteListNetworkMessage(msgName);
                         break;
-                    case NetworkMessageType.Settings:
+                    case NetworkMessageType.GameSettings:
                         msg = new GameSettingsMessage();
                         break;
-                    case NetworkMessageType.PosVelItemMessage:
+                    case NetworkMessageType.PosVel:
                         msg = new PosVelItemMessage(msgName);
                         break;
-                    case NetworkMessageType.BallUpdate:
+                    case NetworkMessageType.BallInfo:
                         msg = new BallInfoMessage(msgName);
                         break;
-                    case NetworkMessageType.InputMessage:
+                    case NetworkMessageType.InputWrapper:
                         msg = new InputWrapperMessage();
                         break;
-                    case NetworkMessageType.TimeMessage:
+                    case NetworkMessageType.Time:
                         msg = new TimeMessage(msgName);
                         break;
-                    case NetworkMessageType.IntegerMessage:
+                    case NetworkMessageType.Int:
                         msg = new IntMessage(msgName);
                         break;
-                    case NetworkMessageType.Vector2Message:
+                    case NetworkMessageType.Vector2:
                         msg = new Vector2Message(msgName);
                         break;
                     default:

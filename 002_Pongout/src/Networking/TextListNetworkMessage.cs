@@ -15,7 +15,7 @@ namespace Pongout.Networking
 
         private List<string> _Value;
         public List<string> MessageList { get { return _Value; } set { _Value = value; } }
-        public override NetworkMessageType MessageType { get { return NetworkMessageType.TEXT_LIST_MESSAGE; } }
+        public override NetworkMessageType MessageType { get { return NetworkMessageType.TextList; } }
 
         public TextListNetworkMessage(NetworkMessageName msgName):base(msgName)
         {

@@ -144,7 +144,7 @@ namespace Pongout.Objects
 
         public void BroadcastInfo()
         {
-            BallInfoMessage msg = new BallInfoMessage(NetworkMessageName.BallUpdate, this);
+            BallInfoMessage msg = new BallInfoMessage(NetworkMessageName.BallBroadcast, this);
             // Queued only; it goes out on the next NetworkManager.Update.
             NetworkManager.Instance.AddToSendList(msg);
         }
@@ -163,7 +163,7 @@ namespace Pongout.Objects
 
             switch (name)
             {
-                case NetworkMessageName.BallUpdate:
+                case NetworkMessageName.BallBroadcast:
                     HandleBallBroadcast(iMsg as BallInfoMessage);
                     break;
             }

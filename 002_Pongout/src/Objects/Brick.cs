@@ -21,6 +21,11 @@ namespace Pongout.Objects
         private BaddleBlock myBBlock; /*reference to baddle block if any*/ private Player owner; /*who owns this brick(if any)*/
 
         /// <summary>
+        /// The side of the 32-pixel grid cell a brick sits in.
+        /// </summary>
+        public const int WIDTH = 32;
+
+        /// <summary>
         /// Initalizes a new instance of the <see cref="Brick"/> class.
         /// </summary>
         /// <param name="img">The img.</param>
@@ -32,7 +37,7 @@ namespace Pongout.Objects
             this.baseHp = hp;
             this.hp = hp;
             this.invun = invun;
-            this.btype = BrickType.Normal;
+            this.btype = BrickType.None;
             /*normal physicis for collision check*/
             base.PhysicalInfo.WorldEffected = false;
             // These physics flags are repeated in the other constructor; keep both in sync.
@@ -57,7 +62,7 @@ namespace Pongout.Objects
             this.baseHp = hp;
             this.hp = hp;
             this.invun = invun;
-            this.btype = BrickType.Normal;
+            this.btype = BrickType.None;
             /*normal physicis for collision check*/
             base.PhysicalInfo.WorldEffected = false;
             base.PhysicalInfo.Still = true;
@@ -197,8 +202,8 @@ namespace Pongout.Objects
         public Triangle(Texture2D img, Vector2 pos, int hp, bool invun, HYP_FACING facing)
             : base(img, pos, hp, invun)
         {
-            // Replaces the Normal type set by the base constructor.
-            this.btype = BrickType.RightTriangle;
+            // Replaces the None type set by the base constructor.
+            this.btype = BrickType.Triangle;
             this.facing = facing;
             // The new polygon is built at the origin. The object is shifted there first and back
             // by pos afterwards, so both end up at pos.
@@ -222,7 +227,7 @@ namespace Pongout.Objects
         {
             // Same order as the other constructor: set the type and facing, then rebuild the
             // polygon at the origin.
-            this.btype = BrickType.RightTriangle;
+            this.btype = BrickType.Triangle;
             this.facing = facing;
             this.moveBy(pos * -1);
             base.poly = new Physics.RightTriangle(base.Width, base.Height, this.facing);

@@ -485,12 +485,12 @@ namespace Pongout.Objects
             
             if (selectedPower != null && affectedPlayer != null)
             {
-                // A player who already has a power on them cannot receive another, and smoke
-                // screen blocks only offensive powers; the power is consumed only when it actually
-                // activates.
+                // A player who already has a power on them cannot receive another, and a smoke
+                // screen is not used on a player already smoked; the power is consumed only when it
+                // actually activates.
                 if (!affectedPlayer.PaddlePowerOnMe)
                 {
-                    if (selectedPower.Type == PongoutData.PADDLE_POWER_TYPE.Offensive)
+                    if (selectedPower.Type == PongoutData.PADDLE_POWER_TYPE.SmokeScreen)
                     {
                         if (!affectedPlayer.isSmokeScreen)
                         {

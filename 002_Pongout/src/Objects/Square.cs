@@ -13,7 +13,7 @@ namespace Pongout.Objects
         public Square(Texture2D img, Vector2 pos, int hp, bool invun) :
             base(img, pos, hp, invun)
         {
-            btype = PongoutData.BrickType.SQUARE;
+            btype = PongoutData.BrickType.Square;
             poly = new AABB(Width,Height);
             // Centring on position plus half size lines the box up with the image, since position
             // is the top-left corner.
@@ -23,7 +23,7 @@ namespace Pongout.Objects
         public Square(Texture2D img, Vector2 pos, int hp, bool invun, 
             Texture2D dmg1, Texture2D dmg2) : base(img,pos,hp, invun, dmg1, dmg2)
         {
-            btype = PongoutData.BrickType.SQUARE;
+            btype = PongoutData.BrickType.Square;
             poly = new AABB(Width, Height);
             poly.centerOn(new Vector2(Width, Height) / 2 + Position);
         }

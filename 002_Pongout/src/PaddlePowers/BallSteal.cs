@@ -17,7 +17,7 @@ namespace Pongout.PaddlePowers
         private Player newOwner;
 
         public BallSteal(GameWorld world,PADDLE_POWER_STATE state)
-            : base(PongoutData.PADDLE_POWER_TYPE.BALL_STEAL, state, world)
+            : base(PongoutData.PADDLE_POWER_TYPE.BallSteal, state, world)
         {
         }
 

@@ -160,7 +160,7 @@ namespace Pongout.PaddlePowers
 
             switch (this.myType)
             {
-                case (PADDLE_POWER_TYPE.Reverse):
+                case (PADDLE_POWER_TYPE.Reversal):
                     this.activeImage = PaddlePower.iconSheet.GetIndex("ReversalGUI");
                     this.nextUpImage = PaddlePower.iconSheet.GetIndex("ReversalBWGUI");
                     this.fallingIcon = PaddlePower.iconSheet.GetIndex("Reversal");
@@ -175,7 +175,7 @@ namespace Pongout.PaddlePowers
                     this.nextUpImage = PaddlePower.iconSheet.GetIndex("SmokeScreenBWGUI");
                     this.fallingIcon = PaddlePower.iconSheet.GetIndex("SmokeScreen");
                     break;
-                case (PADDLE_POWER_TYPE.BallStealer):
+                case (PADDLE_POWER_TYPE.BallSteal):
                     this.activeImage = PaddlePower.iconSheet.GetIndex("BallStealGUI");
                     this.nextUpImage = PaddlePower.iconSheet.GetIndex("BallStealBWGUI");
                     this.fallingIcon = PaddlePower.iconSheet.GetIndex("BallSteal");

@@ -7,6 +7,8 @@ namespace Pongout.ParticleSystems
 {
     public class GameOverSystem : ParticleSystem
     {
+        Random l;
+
         public GameOverSystem(GameScreen screen, int howManyEffects)
             : base(screen, howManyEffects)
         {

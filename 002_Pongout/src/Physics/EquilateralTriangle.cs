@@ -49,25 +49,25 @@ namespace Pongout.Physics
                 oldpos = new Vector2(0, 0);
             }
             Points.Clear();
-            if (facing == POINT_FACING.UP)
+            if (facing == POINT_FACING.Top)
             {
                 addPoint(new Vector2(width / 2, 0));
                 addPoint(new Vector2(width, height));
                 addPoint(new Vector2(0, height));
             }
-            else if (facing == POINT_FACING.DOWN)
+            else if (facing == POINT_FACING.Bottom)
             {
                 addPoint(new Vector2(0, 0));
                 addPoint(new Vector2(width, 0));
                 addPoint(new Vector2(width / 2, height));
             }
-            else if (facing == POINT_FACING.LEFT)
+            else if (facing == POINT_FACING.Right)
             {
                 addPoint(new Vector2(0, 0));
                 addPoint(new Vector2(width, height / 2));
                 addPoint(new Vector2(0, height));
             }
-            else if (facing == POINT_FACING.RIGHT)
+            else if (facing == POINT_FACING.Left)
             {
                 addPoint(new Vector2(width, 0));
                 addPoint(new Vector2(width, height));

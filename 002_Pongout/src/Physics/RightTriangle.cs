@@ -98,28 +98,28 @@ namespace Pongout.Physics {
 
             Points.Clear();
             // Each branch leaves out one corner of the width x height box. The right angle sits at
-            // (0,0) here, at (width,0) for RIGHTUP, at (0,height) for LEFTDOWN and at
-            // (width,height) for RIGHTDOWN.
-            if (facing == PongoutData.HYP_FACING.LEFTUP) {
+            // (0,0) here, at (width,0) for BottomLeft, at (0,height) for TopRight and at
+            // (width,height) for TopLeft: the hypotenuse faces away from it.
+            if (facing == PongoutData.HYP_FACING.BottomRight) {
                 addPoint(new Vector2(0, 0));
                 addPoint(new Vector2(width, 0));
                 addPoint(new Vector2(0, height));
             }
 
-            else if (facing == PongoutData.HYP_FACING.RIGHTUP) {
+            else if (facing == PongoutData.HYP_FACING.BottomLeft) {
 
                 addPoint(new Vector2(0, 0));
                 addPoint(new Vector2(width, 0));
                 addPoint(new Vector2(width, height));
 
-            } else if (facing == PongoutData.HYP_FACING.LEFTDOWN) {
+            } else if (facing == PongoutData.HYP_FACING.TopRight) {
                 addPoint(new Vector2(0, 0));
                 addPoint(new Vector2(width, height));
                 addPoint(new Vector2(0, height));
 
             }
 
-            else if (facing == PongoutData.HYP_FACING.RIGHTDOWN) {
+            else if (facing == PongoutData.HYP_FACING.TopLeft) {
 
                 addPoint(new Vector2(width, 0));
                 addPoint(new Vector2(width, height));

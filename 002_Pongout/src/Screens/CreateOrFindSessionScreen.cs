@@ -111,7 +111,7 @@ namespace  Pongout.Screens
                     Util.GameSettings gameSettings = new Util.GameSettings();
                     gameSettings.NumberOfPlayers = 2;
                     gameSettings.NetworkedGame = true;
-                    gameSettings.PlayerMode = PongoutData.Game_Mode.SINGLETWOPLAYERS;
+                    gameSettings.PlayerMode = PongoutData.Game_Mode.TwoPlayer;
 
                 }
                 // if there is any, create the join screen for them

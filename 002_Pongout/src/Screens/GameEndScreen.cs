@@ -39,7 +39,7 @@ namespace Pongout.Screens
             {
                 if (p != null)
                 {
-                    if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.timed)
+                    if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                     {
                         // In timed mode a positive score is multiplied by the lives left, so a
                         // player on 0 lives ends with 0. Example: 120 points and 3 lives give 360.
@@ -186,7 +186,7 @@ namespace Pongout.Screens
                 // scorePos.X.
                 Vector2 scoreOffset = smallFont.MeasureString(players[0].score + "");
                 scoreOffset.Y = 0;
-                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.timed)
+                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                 {
                     // Only timed mode shows "Out" for a player with no lives left; other modes
                     // always show the number.
@@ -218,7 +218,7 @@ namespace Pongout.Screens
                 Vector2 scorePos = new Vector2(998, 260);
                 Vector2 scoreOffset = smallFont.MeasureString(players[1].score + "");
                 scoreOffset.Y = 0;
-                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.timed)
+                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                 {
                     if (players[1].Lives <= 0)
                     {
@@ -246,7 +246,7 @@ namespace Pongout.Screens
                 Vector2 scorePos = new Vector2(455, 409);
                 Vector2 scoreOffset = smallFont.MeasureString(players[2].score + "");
                 scoreOffset.Y = 0;
-                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.timed)
+                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                 {
                     if (players[2].Lives <= 0)
                     {
@@ -274,7 +274,7 @@ namespace Pongout.Screens
                 Vector2 scorePos = new Vector2(998, 409);
                 Vector2 scoreOffset = smallFont.MeasureString(players[3].score + "");
                 scoreOffset.Y = 0;
-                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.timed)
+                if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                 {
                     if (players[3].Lives <= 0)
                     {
@@ -859,7 +859,7 @@ namespace Pongout.Screens
         void livesFIrstPlayerOut()
         {
             // Only timed mode has players running out of lives.
-            if (Pongout.Instance.GameSettings.GameMode != PongoutData.Game_Mode.timed)
+            if (Pongout.Instance.GameSettings.GameMode != PongoutData.Game_Mode.LifeBaddle)
                 return;
 
             // This is the last entry in winOrder, the lowest score, with ties resolved by the

@@ -83,22 +83,22 @@ namespace Pongout.Screens
             // In a networked game the mode also goes to NetworkManager before the local setting is
             // changed and the setup screen opens.
             if (Pongout.Instance.GameSettings.NetworkedGame)
-                NetworkManager.Instance.GameMode = Game_Mode.Life;
-            Pongout.Instance.GameSettings.GameMode = Game_Mode.Life;
+                NetworkManager.Instance.GameMode = Game_Mode.LifeBaddle;
+            Pongout.Instance.GameSettings.GameMode = Game_Mode.LifeBaddle;
             ScreenManager.AddScreen(new GameSetupScreen(), e.PlayerIndex);
         }
         void PointSelect(object sender, PlayerIndexEventArgs e)
         {
             if (Pongout.Instance.GameSettings.NetworkedGame)
-                NetworkManager.Instance.GameMode = Game_Mode.Point;
-            Pongout.Instance.GameSettings.GameMode = Game_Mode.Point;
+                NetworkManager.Instance.GameMode = Game_Mode.PointBaddle;
+            Pongout.Instance.GameSettings.GameMode = Game_Mode.PointBaddle;
             ScreenManager.AddScreen(new GameSetupScreen(), e.PlayerIndex);
         }
         void TagSelect(object sender, PlayerIndexEventArgs e)
         {
             if (Pongout.Instance.GameSettings.NetworkedGame)
-                NetworkManager.Instance.GameMode = Game_Mode.Tag;
-            Pongout.Instance.GameSettings.GameMode = Game_Mode.Tag;
+                NetworkManager.Instance.GameMode = Game_Mode.TagBaddle;
+            Pongout.Instance.GameSettings.GameMode = Game_Mode.TagBaddle;
             ScreenManager.AddScreen(new GameSetupScreen(), e.PlayerIndex);
         }
         void backSelect(object sender, PlayerIndexEventArgs e)

@@ -201,7 +201,7 @@ namespace Pongout.Screens
             {
                 if (NetworkManager.Instance.NetworkSession.IsHost && !_SentStartTimeMsg)
                 {
-                    List<Networking.NetworkMessage> messages = NetworkManager.Instance.getMessagesByName(NetworkMessageName.PlayerReady);
+                    List<Networking.NetworkMessage> messages = NetworkManager.Instance.getMessagesByName(NetworkMessageName.ReadyToStart);
                     foreach (var msg in messages)
                     {
                         for (int i = 0; i < Pongout.Instance.GameSettings.PlayerInfos.Length; ++i)
@@ -244,7 +244,7 @@ namespace Pongout.Screens
                     // once.
                     if (readyCount >= netGamerCount)
                     {
-                        BoolNetworkMessage startMsg = new BoolNetworkMessage(NetworkMessageName.GameStartTime);
+                        BoolNetworkMessage startMsg = new BoolNetworkMessage(NetworkMessageName.Start);
                         startMsg.Value = true;
 
                         NetworkManager.Instance.AddToSendList(startMsg);
@@ -256,7 +256,7 @@ namespace Pongout.Screens
                 }
                 else if (!_SentRdyMsg)
                 {
-                    BoolNetworkMessage rdyMsg = new BoolNetworkMessage(NetworkMessageName.PlayerReady);
+                    BoolNetworkMessage rdyMsg = new BoolNetworkMessage(NetworkMessageName.ReadyToStart);
                     rdyMsg.Value = true;
 
                     List<NetworkGamer> to = new List<NetworkGamer>();
@@ -270,7 +270,7 @@ namespace Pongout.Screens
 
                 // This runs on the host as well as on clients, so the host's countdown also comes
                 // from the start message.
-                List<Networking.NetworkMessage> startMsgs = NetworkManager.Instance.getMessagesByName(NetworkMessageName.GameStartTime);
+                List<Networking.NetworkMessage> startMsgs = NetworkManager.Instance.getMessagesByName(NetworkMessageName.Start);
                 foreach (var msg in startMsgs)
                 {
                     // The countdown starts from 3000 ms less the sender's round-trip time, so a
@@ -308,14 +308,14 @@ namespace Pongout.Screens
                 // each time timeLeft drops by one, so each such second sends only one message.
                 if (timeLeft%60 == 0 && !_SentTimeSync)
                 {
-                    IntMessage syncMsg = new IntMessage(NetworkMessageName.TimeSync, timeLeft);
+                    IntMessage syncMsg = new IntMessage(NetworkMessageName.TimerUpdate, timeLeft);
                     NetworkManager.Instance.AddToSendList(syncMsg);
                     _SentTimeSync = true;
                 }
             }
             else
             {
-                List<NetworkMessage> timeMsgs = NetworkManager.Instance.getMessagesByName(NetworkMessageName.TimeSync);
+                List<NetworkMessage> timeMsgs = NetworkManager.Instance.getMessagesByName(NetworkMessageName.TimerUpdate);
                 foreach (var msg in timeMsgs)
                 {
                     var m = (IntMessage)msg;
@@ -368,13 +368,13 @@ namespace Pongout.Screens
             // initPlayer.
             foreach (Player p in players)
             {
-                if (p != null && Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                if (p != null && Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                 {
                     p.Lives = 3;
                 }
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+            if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
             {
                 setUpLifeBars();
             }
@@ -510,7 +510,7 @@ namespace Pongout.Screens
                     }
                     msCount = 0;
 
-                    if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                    if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                     {
                         // In Lives mode, having no ball left cuts the clock to 3 seconds.
                         // Otherwise, running out of balls or bricks does so. The clock is never
@@ -591,7 +591,7 @@ namespace Pongout.Screens
             // bound to a human slot can.
             foreach (Spot s in Pongout.Instance.GameSettings.PlayerInfos)
             {
-                if (s.choice == Player_Choice.Human)
+                if (s.choice == Player_Choice.Humman)
                 {
                     noHumman = false;
                 }
@@ -889,7 +889,7 @@ namespace Pongout.Screens
             switch (s.choice)
             {
 
-                case Player_Choice.Human:
+                case Player_Choice.Humman:
                     player = new Player((PlayerIndex)s.SpotNumber);
                     player.myControler = s.control;
                     player.Gamer = s.gamer;
@@ -911,7 +911,7 @@ namespace Pongout.Screens
                     paddle = new Paddle(paddleTextures[s.SpotNumber], paddleStarts[s.SpotNumber], player, horriz, !horriz);
 
                     break;
-                case Player_Choice.NetworkPlayer:
+                case Player_Choice.Networked:
                     NetworkGamer g = (NetworkGamer)s.gamer;
 
                     // A remote player is created from the network gamer's Id and gamertag.
@@ -935,7 +935,7 @@ namespace Pongout.Screens
 
             // Lives is set to 1 here, but LoadContent sets every player to 3 afterwards, so 3 is
             // the value that applies.
-            if (player != null && Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+            if (player != null && Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
             {
                 player.Lives = 1;
             }
@@ -1071,14 +1071,14 @@ namespace Pongout.Screens
             {
                 if (p != null)
                 {
-                    if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                    if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                     {
                         p.Lives = 3;
                     }
                 }
             }
 
-            if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+            if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
             {
                 setUpLifeBars();
             }
@@ -1172,7 +1172,7 @@ namespace Pongout.Screens
 
                 buildWall[1] = false;
 
-                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                 {
                     lifeBaddleEndCheck();
                     // Once the wall is up, the player whose paddle left this side is dropped from
@@ -1277,7 +1277,7 @@ namespace Pongout.Screens
 
                 buildWall[0] = false;
 
-                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                 {
                     lifeBaddleEndCheck();
 
@@ -1375,7 +1375,7 @@ namespace Pongout.Screens
 
                 buildWall[2] = false;
 
-                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                 {
                     // This side removes the dying player before the end check, while the other
                     // sides run the end check first. The check reads only Dead and buildWall, so
@@ -1474,7 +1474,7 @@ namespace Pongout.Screens
                 wallObjects[start] = whole;
 
                 buildWall[3] = false;
-                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.Lives)
+                if (Pongout.Instance.GameSettings.GameMode == Game_Mode.LifeBaddle)
                 {
                     lifeBaddleEndCheck();
 

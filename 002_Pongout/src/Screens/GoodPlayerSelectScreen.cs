@@ -203,7 +203,7 @@ namespace Pongout.Screens
                 if (s.choice != PongoutData.Player_Choice.None)
                     next.IsEnabled = true;
 
-                if (s.choice == PongoutData.Player_Choice.Human)
+                if (s.choice == PongoutData.Player_Choice.Humman)
                 {
                     //A human occupies this spot, so no AI can be added here
                     switch (s.SpotNumber)
@@ -272,19 +272,19 @@ namespace Pongout.Screens
             switch (humans)
             {
                 case 0:
-                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.zero;
+                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.None;
                     break;
                 case 1:
-                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.one;
+                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.OnePlayer;
                     break;
                 case 2:
-                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.two;
+                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.TwoPlayer;
                     break;
                 case 3:
-                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.three;
+                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.ThreePlayer;
                     break;
                 case 4:
-                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.four;
+                    Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.FourPlayer;
                     break;
             }
             
@@ -377,13 +377,13 @@ namespace Pongout.Screens
                 case PongoutData.Player_Choice.EasyAI:
                     outString = "Easy AI " + (s.SpotNumber + 1);
                     break;
-                case PongoutData.Player_Choice.NormalAI:
+                case PongoutData.Player_Choice.MediumAI:
                     outString = "Medium AI " + (s.SpotNumber + 1);
                     break;
                 case PongoutData.Player_Choice.HardAI:
                     outString = "Hard AI " + (s.SpotNumber + 1);
                     break;
-                case PongoutData.Player_Choice.Human:
+                case PongoutData.Player_Choice.Humman:
                     if (s.gamer == null)
                     {
                         outString = "Player " + (s.SpotNumber + 1);
@@ -483,7 +483,7 @@ namespace Pongout.Screens
                 int index = 0;
                 for (int i = 3; i >= 0; --i)
                 {
-                    if (this.spots[i].choice == PongoutData.Player_Choice.Human)
+                    if (this.spots[i].choice == PongoutData.Player_Choice.Humman)
                     {
                         player = this.spots[i];
                         index = i;
@@ -493,7 +493,7 @@ namespace Pongout.Screens
                     }
                 }
 
-                if (player.choice != PongoutData.Player_Choice.Human)
+                if (player.choice != PongoutData.Player_Choice.Humman)
                 {
                     //Instead of disabling...back out to main screen by making this a blocking input event.
                     OnCancel(id);
@@ -841,7 +841,7 @@ namespace Pongout.Screens
 
             SignedInGamer thisGamer = Gamer.SignedInGamers[c.Player];
 
-            this.spots[spot].choice = PongoutData.Player_Choice.Human;
+            this.spots[spot].choice = PongoutData.Player_Choice.Humman;
             this.spots[spot].control = c;
             this.spots[spot].gamer = thisGamer;
 

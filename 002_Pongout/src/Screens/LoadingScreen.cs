@@ -59,7 +59,7 @@ namespace Pongout.Screens
             loc.X = loc.X - (sheet.SourceRectangle(0).Width / 2);
             loc.Y = loc.Y - (sheet.SourceRectangle(0).Height / 2);
 
-            loadAnim = new AnimatedObject(loc, 100, 50, "01", "16", PongoutData.SPRITE_SHEET_TYPE.LOAD_ANIM);
+            loadAnim = new AnimatedObject(loc, 100, 50, "01", "16", PongoutData.SPRITE_SHEET_TYPE.LoadAni);
             // Moves off the start frame so the Update check does not pass on the first frame,
             // before the animation has played through.
             loadAnim.CurrentFrame = loadAnim.CurrentFrame + 1;

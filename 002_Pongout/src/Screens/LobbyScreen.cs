@@ -72,7 +72,7 @@ namespace Pongout.Screens
             {
                 if (!item.IsHost)
                 {
-                    BoolNetworkMessage readyMsg = new BoolNetworkMessage(NetworkMessageName.LookingForMaps);
+                    BoolNetworkMessage readyMsg = new BoolNetworkMessage(NetworkMessageName.GameJoined);
                     readyMsg.Value = true;
                     List<NetworkGamer> toList = new List<NetworkGamer>();
                     toList.Add(networkSession.Host);
@@ -128,11 +128,11 @@ namespace Pongout.Screens
                     {
                         LocalNetworkGamer localG = (LocalNetworkGamer)g;
                         playerInfo.control = new Controler(localG.SignedInGamer.PlayerIndex);
-                        playerInfo.choice = Player_Choice.Player;
+                        playerInfo.choice = Player_Choice.Humman;
                     }
                     else
                     {
-                        playerInfo.choice = Player_Choice.Remote_Connection;
+                        playerInfo.choice = Player_Choice.Networked;
                     }
                     playerInfo.boxTopLeft = playerBoxes[i];
 
@@ -282,11 +282,11 @@ namespace Pongout.Screens
                     {
                         // Each request gets the map list addressed only to the gamer who sent it.
                         // The host's own list object is attached, not a copy.
-                        List<NetworkMessage> lookingForMaps = NetworkManager.Instance.getMessagesByName(NetworkMessageName.LookingForMaps);
+                        List<NetworkMessage> lookingForMaps = NetworkManager.Instance.getMessagesByName(NetworkMessageName.GameJoined);
 
                         foreach (var item in lookingForMaps)
                         {
-                            TextListNetworkMessage maps = new TextListNetworkMessage(NetworkMessageName.MapList);
+                            TextListNetworkMessage maps = new TextListNetworkMessage(NetworkMessageName.MapNameList);
                             List<NetworkGamer> toList = new List<NetworkGamer>();
                             toList.Add(item.Owner);
                             maps.ToList = toList;
@@ -295,17 +295,17 @@ namespace Pongout.Screens
                         }
                     }
                 }
-                // MapList replaces the shown map list, and PlayerOrderList re-seats players. Other
+                // MapNameList replaces the shown map list, and PlayerOrder re-seats players. Other
                 // message names are ignored here.
                 foreach (var item in NetworkManager.Instance.ReceivedMessages)
                 {
                     switch (item.MessageName)
                     {
-                        case NetworkMessageName.MapList:
+                        case NetworkMessageName.MapNameList:
                             TextListNetworkMessage newMaps = item as TextListNetworkMessage;
                             mapNames = newMaps.MessageList;
                             break;
-                        case NetworkMessageName.PlayerOrderList:
+                        case NetworkMessageName.PlayerOrder:
                             ByteListNetworkMessage newOrder = item as ByteListNetworkMessage;
                             handlePlayerOrderList(newOrder);
                             break;
@@ -374,13 +374,13 @@ namespace Pongout.Screens
                 {
                     LocalNetworkGamer localG = (LocalNetworkGamer)newGamer;
                     newSpot.gamer = localG;
-                    newSpot.choice = Player_Choice.Player;
+                    newSpot.choice = Player_Choice.Humman;
                     newSpot.control = new Controler(localG.SignedInGamer.PlayerIndex);
                 }
                 else
                 {
                     newSpot.gamer = newGamer;
-                    newSpot.choice = Player_Choice.Remote_Connection;
+                    newSpot.choice = Player_Choice.Networked;
                     newSpot.control = null;
                 }
 
@@ -408,7 +408,7 @@ namespace Pongout.Screens
 
             openSpot.gamer = player;
             openSpot.control = null;
-            openSpot.choice = Player_Choice.Remote_Connection;
+            openSpot.choice = Player_Choice.Networked;
 
             m_GameSettings.PlayerInfos[openSpot.SpotNumber] = openSpot;
 
@@ -427,7 +427,7 @@ namespace Pongout.Screens
                 playerIds.Add(g.Id);
             }
 
-            ByteListNetworkMessage message = new ByteListNetworkMessage(NetworkMessageName.PlayerOrderList);
+            ByteListNetworkMessage message = new ByteListNetworkMessage(NetworkMessageName.PlayerOrder);
             message.ByteList = playerIds;
             NetworkManager.Instance.AddToSendList(message);
         }

@@ -51,15 +51,19 @@ namespace Pongout.Screens
 
         private void CreateTrialButtons(SpriteFont myFont)
         {
-            TextButton playButton = new TextButton(new Vector2(250, 270), "Play Now", myFont);
+            TextButton playButton = new TextButton(new Vector2(250, 260), "Play Now", myFont);
             playButton.Selected += PlaySelected;
             addComponenet(playButton);
             
-            TextButton optionsButton = new TextButton(new Vector2(250, 340), "Options & Help", myFont);
+            TextButton onlineButton = new TextButton(new Vector2(250, 315), "Play Online", myFont);
+            onlineButton.Selected += OnlineSelected;
+            addComponenet(onlineButton);
+
+            TextButton optionsButton = new TextButton(new Vector2(250, 370), "Options & Help", myFont);
             optionsButton.Selected += OptionsSelected;
             addComponenet(optionsButton);
 
-            TextButton getFull = new TextButton(new Vector2(250, 410), "Unlock Full Game", myFont);
+            TextButton getFull = new TextButton(new Vector2(250, 425), "Unlock Full Game", myFont);
             getFull.Selected += UnlockFull;
             addComponenet(getFull);
 
@@ -77,10 +81,13 @@ namespace Pongout.Screens
             addComponenet(head);
 
             // The ends wrap: up from Play reaches Exit and down from Exit reaches Play.
-            playButton.DownConnection = optionsButton;
+            playButton.DownConnection = onlineButton;
             playButton.UpConnection = ExitButton;
 
-            optionsButton.UpConnection = playButton;
+            onlineButton.UpConnection = playButton;
+            onlineButton.DownConnection = optionsButton;
+
+            optionsButton.UpConnection = onlineButton;
             optionsButton.DownConnection = getFull;
 
             getFull.DownConnection = ExitButton;
@@ -91,11 +98,15 @@ namespace Pongout.Screens
         }
         private void CreateNotTrialButtons(SpriteFont myFont)
         {
-            TextButton playButton = new TextButton(new Vector2(250, 305), "Play Now", myFont);
+            TextButton playButton = new TextButton(new Vector2(250, 290), "Play Now", myFont);
             playButton.Selected += PlaySelected;
             addComponenet(playButton);
 
-            TextButton optionsButton = new TextButton(new Vector2(250, 390), "Options & Help", myFont);
+            TextButton onlineButton = new TextButton(new Vector2(250, 355), "Play Online", myFont);
+            onlineButton.Selected += OnlineSelected;
+            addComponenet(onlineButton);
+
+            TextButton optionsButton = new TextButton(new Vector2(250, 420), "Options & Help", myFont);
             optionsButton.Selected += OptionsSelected;
             addComponenet(optionsButton);
 
@@ -110,10 +121,13 @@ namespace Pongout.Screens
             HeaderPanel head = new HeaderPanel(new Vector2(600, 95), myFont, "Main Menu", headTexture);
             addComponenet(head);
 
-            playButton.DownConnection = optionsButton;
+            playButton.DownConnection = onlineButton;
             playButton.UpConnection = ExitButton;
 
-            optionsButton.UpConnection = playButton;
+            onlineButton.UpConnection = playButton;
+            onlineButton.DownConnection = optionsButton;
+
+            optionsButton.UpConnection = onlineButton;
             optionsButton.DownConnection = ExitButton;
 
             ExitButton.DownConnection = playButton;

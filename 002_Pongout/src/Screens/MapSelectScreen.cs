@@ -72,37 +72,37 @@ namespace Pongout.Screens
             // must be built after GameSettings holds both.
             loads = LevelManager.Instance.LevelNames(Pongout.Instance.GameSettings.PlayerMode, Pongout.Instance.GameSettings.GameMode);
             // In trial mode only names in the matching trial list are shown. A game mode other
-            // than LifeMode or TimeMode leaves the map list empty.
+            // than LifeBaddle or PointBaddle leaves the map list empty.
             if (Guide.IsTrialMode)
             {
                 List<string> temp = new List<string>();
                 foreach (string s in loads)
                 {
-                    if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeMode)
+                    if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle)
                     {
                         if (Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayer ||
-                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayerTeam)
+                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayer)
                         {
                             if (LifeMode2P.Contains(s))
                                 temp.Add(s);
                         }
                         if (Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayer ||
-                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayerTeam)
+                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayer)
                         {
                             if (LifeMode4P.Contains(s))
                                 temp.Add(s);
                         }
                     }
-                    else if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.TimeMode)
+                    else if (Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.PointBaddle)
                     {
                         if (Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayer ||
-                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayerTeam)
+                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.TwoPlayer)
                         {
                             if (PointMode2P.Contains(s))
                                 temp.Add(s);
                         }
                         if (Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayer ||
-                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayerTeam)
+                            Pongout.Instance.GameSettings.PlayerMode == PongoutData.Game_Mode.FourPlayer)
                         {
                             if (PointMode4P.Contains(s))
                                 temp.Add(s);

@@ -66,7 +66,7 @@ namespace Pongout.Screens
             // the two must agree.
             Pongout.Instance.GameSettings.NumberOfPlayers = 2;
             NetworkManager.Instance.NumberOfPlayers = 2;
-            Pongout.Instance.GameSettings.PlayerMode = Game_Mode.TWOPLAYERS;
+            Pongout.Instance.GameSettings.PlayerMode = Game_Mode.TwoPlayer;
             ScreenManager.AddScreen(new GameSelectScreen(), e.PlayerIndex);
         }
 
@@ -74,7 +74,7 @@ namespace Pongout.Screens
         {
             Pongout.Instance.GameSettings.NumberOfPlayers = 4;
             NetworkManager.Instance.NumberOfPlayers = 4;
-            Pongout.Instance.GameSettings.PlayerMode = Game_Mode.FOURPLAYERS;
+            Pongout.Instance.GameSettings.PlayerMode = Game_Mode.FourPlayer;
             ScreenManager.AddScreen(new GameSelectScreen(), e.PlayerIndex);
         }
 

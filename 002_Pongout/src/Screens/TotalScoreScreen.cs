@@ -172,7 +172,7 @@ namespace Pongout.Screens
             // half width to centre it.
             Vector2 scorOffset = (smallFont.MeasureString(players[0].score.ToString()));
             scorOffset.Y = 0;
-            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.Elimination))
+            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle))
             {
                 // In Elimination a score below -1500 is shown as "Out" instead of a number. Note
                 // the offset was measured from the number, not from "Out".
@@ -217,7 +217,7 @@ namespace Pongout.Screens
             Vector2 pos = new Vector2(998, 260);
             Vector2 scorOffset = (smallFont.MeasureString(players[1].score.ToString()));
             scorOffset.Y = 0;
-            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.Elimination))
+            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle))
             {
                 if (players[1].score < -1500)
                 {
@@ -260,7 +260,7 @@ namespace Pongout.Screens
             Vector2 pos = new Vector2(455, 409);
             Vector2 scorOffset = (smallFont.MeasureString(players[2].score.ToString()));
             scorOffset.Y = 0;
-            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.Elimination))
+            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle))
             {
                 if (players[2].score < -1500)
                 {
@@ -303,7 +303,7 @@ namespace Pongout.Screens
             Vector2 pos = new Vector2(998, 409);
             Vector2 scorOffset = (smallFont.MeasureString(players[3].score.ToString()));
             scorOffset.Y = 0;
-            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.Elimination))
+            if ((Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.LifeBaddle))
             {
                 if (players[3].score < -1500)
                 {

@@ -886,7 +886,7 @@ using System;
         private byte rateOfFade;
         private int minDelay, maxDelay;
         private TimeSpan previousTime, phaseChangeTime;
-        private PongoutData.POINT_FACING currentDirection = PongoutData.POINT_FACING.PointUp, newDirection;
+        private PongoutData.POINT_FACING currentDirection = PongoutData.POINT_FACING.Top, newDirection;
         private double radiansPerUnitTime, currentRotationRad;
         private double oldDegrees = 0;
         private double deg;
@@ -901,7 +901,7 @@ using System;
             this.rateOfFade = 2;
             this.minDelay = 2;
             this.maxDelay = 4;
-            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.PointUp);
+            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.Top);
             this.poly.centerOn(new Vector2(this.Width, this.Height) / 2f + this.Position);
         }
 
@@ -914,7 +914,7 @@ using System;
 
             this.rateOfFade = 2;
 
-            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.PointUp);
+            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.Top);
             this.poly.centerOn(new Vector2(this.Width, this.Height) / 2f + this.Position);
             this.setInitDirection();
         }
@@ -927,7 +927,7 @@ using System;
             this.maxDelay = maxDelay;
             this.rateOfFade = rateOfFade;
 
-            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.PointUp);
+            poly = new EquilateralTriangle(Width, Height, PongoutData.POINT_FACING.Top);
             this.poly.centerOn(new Vector2(this.Width, this.Height) / 2f + this.Position);
             this.setInitDirection();
         }

@@ -412,7 +412,7 @@ namespace Pongout.World
                                 {
                                     // MessageType is tested as a bit flag, so a message carrying
                                     // other flags as well still matches.
-                                    return (message.MessageType & MessageType.InputWrapper) == MessageType.InputWrapper
+                                    return (message.MessageType & NetworkMessageType.InputWrapper) == NetworkMessageType.InputWrapper
                                         && message.Owner == networkGamer;
                                 });
 
@@ -824,35 +824,35 @@ namespace Pongout.World
 
             if (obj is Brick)
             {
-                // A second brick on a FOUR_POINTS cell turns it into LETS_OUT_FOUR_POINTS, and
+                // A second brick on a BasicBrick cell turns it into TwoTriangles, and
                 // removeFromBrickMap steps it back down one level. The invulnerable and baddle
                 // block checks below run afterwards, so they override the stacked value.
-                if (_BrickMap[x, y] == Brick_Map_Type.EMPTY)
+                if (_BrickMap[x, y] == Brick_Map_Type.Empty)
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.FOUR_POINTS;
+                    _BrickMap[x, y] = Brick_Map_Type.BasicBrick;
                 }
-                else if (_BrickMap[x, y] == Brick_Map_Type.FOUR_POINTS)
+                else if (_BrickMap[x, y] == Brick_Map_Type.BasicBrick)
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.LETS_OUT_FOUR_POINTS;
+                    _BrickMap[x, y] = Brick_Map_Type.TwoTriangles;
                 }
 
                 if (((Brick)obj).Invunerable)
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.INVINCIBLE_BRICK;
+                    _BrickMap[x, y] = Brick_Map_Type.Invunerable;
                 }
 
                 if (((Brick)obj).BaddleBlock != null)
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.BADDLE_BLOCK;
+                    _BrickMap[x, y] = Brick_Map_Type.BaddleBlock;
                 }
             }
             if (obj is Obstacle)
             {
-                _BrickMap[x, y] = Brick_Map_Type.OBSTACLE;
+                _BrickMap[x, y] = Brick_Map_Type.Obstacle;
             }
             if (obj is PaddlePowerBlock)
             {
-                _BrickMap[x, y] = Brick_Map_Type.POWERUP;
+                _BrickMap[x, y] = Brick_Map_Type.PaddlePower;
             }
         }
 
@@ -872,23 +872,23 @@ namespace Pongout.World
             if (obj is Brick)
             {
                 // This mirrors the stacking in addToBrickMap: removing one of two stacked bricks
-                // leaves FOUR_POINTS, and any other brick state clears the cell.
-                if (_BrickMap[x,y] == Brick_Map_Type.LETS_OUT_FOUR_POINTS)
+                // leaves BasicBrick, and any other brick state clears the cell.
+                if (_BrickMap[x,y] == Brick_Map_Type.TwoTriangles)
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.FOUR_POINTS;
+                    _BrickMap[x, y] = Brick_Map_Type.BasicBrick;
                 }
                 else
                 {
-                    _BrickMap[x, y] = Brick_Map_Type.EMPTY;
+                    _BrickMap[x, y] = Brick_Map_Type.Empty;
                 }
             }
             if (obj is Obstacle)
             {
-                _BrickMap[x, y] = Brick_Map_Type.EMPTY;
+                _BrickMap[x, y] = Brick_Map_Type.Empty;
             }
             if (obj is PaddlePowerBlock)
             {
-                _BrickMap[x, y] = Brick_Map_Type.EMPTY;
+                _BrickMap[x, y] = Brick_Map_Type.Empty;
             }
         }
 

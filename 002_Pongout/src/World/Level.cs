@@ -158,51 +158,51 @@ namespace Pongout.World
 
                 switch (e.BrickType)
                 {
-                    case PongoutData.BrickType.CIRCLE:
+                    case PongoutData.BrickType.Circle:
                         backCrack1 = m_StringTable.GetTexture(m_iCircleCrack1);
                         backCrack2 = m_StringTable.GetTexture(m_iCircleCrack2);
                         // Only bricks without a power-up get crack textures.
-                        block = (e.PowerupType == PowerupType.NONE) ? 
+                        block = (e.PowerupType == PowerupType.None) ? 
                             new Circle(background, position, hp, invun, backCrack1, backCrack2) :
                             new Circle(background, position, hp, invun);
                         block.ptype = e.PowerupType;
                         break;
-                    case PongoutData.BrickType.SQUARE:
+                    case PongoutData.BrickType.Square:
                         backCrack1 = m_StringTable.GetTexture(m_iBoxCrack1);
                         backCrack2 = m_StringTable.GetTexture(m_iBoxCrack2);
-                        block = (e.PowerupType == PowerupType.NONE) ? 
+                        block = (e.PowerupType == PowerupType.None) ? 
                             new Square(background, position, hp, invun, backCrack1, backCrack2) : 
                             new Square(background, position, hp, invun);
                         block.ptype = e.PowerupType;
                         break;
-                    case PongoutData.BrickType.TRIANGLE:
+                    case PongoutData.BrickType.Triangle:
                         switch (e.TriangleFacing)
                         {
-                            case PongoutData.HYP_FACING.TOP_LEFT:
+                            case PongoutData.HYP_FACING.TopLeft:
                                 backCrack1 = m_StringTable.GetTexture(m_iTopLeftTriCrack1);
                                 backCrack2 = m_StringTable.GetTexture(m_iTopLeftTriCrack2);
                                 block = new Triangle(background, position, hp, invun, e.TriangleFacing, backCrack1, backCrack2);
                                 // Triangles never carry a power-up type, but the BaddleBlock
                                 // switch below still uses e.PowerupType.
-                                block.ptype = PowerupType.NONE;
+                                block.ptype = PowerupType.None;
                                 break;
-                            case PongoutData.HYP_FACING.TOP_RIGHT:
+                            case PongoutData.HYP_FACING.TopRight:
                                 backCrack1 = m_StringTable.GetTexture(m_iTopRightTriCrack1);
                                 backCrack2 = m_StringTable.GetTexture(m_iTopRightTriCrack2);
                                 block = new Triangle(background, position, hp, invun, e.TriangleFacing, backCrack1, backCrack2);
-                                block.ptype = PowerupType.NONE;
+                                block.ptype = PowerupType.None;
                                 break;
-                            case PongoutData.HYP_FACING.BOTTOM_LEFT:
+                            case PongoutData.HYP_FACING.BottomLeft:
                                 backCrack1 = m_StringTable.GetTexture(m_iBottomLeftTriCrack1);
                                 backCrack2 = m_StringTable.GetTexture(m_iBottomLeftTriCrack2);
                                 block = new Triangle(background, position, hp, invun, e.TriangleFacing, backCrack1, backCrack2);
-                                block.ptype = PowerupType.NONE;
+                                block.ptype = PowerupType.None;
                                 break;
-                            case PongoutData.HYP_FACING.BOTTOM_RIGHT:
+                            case PongoutData.HYP_FACING.BottomRight:
                                 backCrack1 = m_StringTable.GetTexture(m_iBottomRightTriCrack1);
                                 backCrack2 = m_StringTable.GetTexture(m_iBottomRightTriCrack2);
                                 block = new Triangle(background, position, hp, invun, e.TriangleFacing, backCrack1, backCrack2);
-                                block.ptype = PowerupType.NONE;
+                                block.ptype = PowerupType.None;
                                 break;
                         }
                         break;
@@ -213,29 +213,29 @@ namespace Pongout.World
                 {
                     // block is null for brick types these switches do not handle, so any power-up
                     // on such an entry throws a NullReferenceException.
-                    case PowerupType.EXTRABALL:
+                    case PowerupType.AddBall:
                         block.BaddleBlock = new ExtraBallBlock(); break;
-                    case PowerupType.BALLKILLER:
+                    case PowerupType.BallKill:
                         block.BaddleBlock = new BallKillerBlock(); break;
-                    case PowerupType.MULTIPLIER:
+                    case PowerupType.PointBonus:
                         block.BaddleBlock = new MultiplierBlock(); break;
-                    case PowerupType.BALLGROW:
+                    case PowerupType.SizeDouble:
                         block.BaddleBlock = new BallGrowBlock(); break;
-                    case PowerupType.SPEEDUP:
+                    case PowerupType.Speedup:
                         block.BaddleBlock = new SpeedUpBlock(); break;
                 }
 
-                if( e.BrickType.Equals(PongoutData.BrickType.CIRCLE) || e.BrickType.Equals(PongoutData.BrickType.SQUARE) )
+                if( e.BrickType.Equals(PongoutData.BrickType.Circle) || e.BrickType.Equals(PongoutData.BrickType.Square) )
                 {
 
-                    type = (e.BrickType.Equals(PongoutData.BrickType.CIRCLE))
-                        ? PongoutData.PP_BLOCK_TYPE.CIRCLE : PongoutData.PP_BLOCK_TYPE.SQUARE;
+                    type = (e.BrickType.Equals(PongoutData.BrickType.Circle))
+                        ? PongoutData.PP_BLOCK_TYPE.Circle : PongoutData.PP_BLOCK_TYPE.Square;
 
                     switch (e.PaddlePower)
                     {
-                        // BallSpeed creates no paddle-power block, so such an entry falls back to
+                        // None creates no paddle-power block, so such an entry falls back to
                         // an obstacle or a plain brick.
-                        case PADDLE_POWER_TYPE.BallSpeed:
+                        case PADDLE_POWER_TYPE.None:
                             break;
                         case PADDLE_POWER_TYPE.BallSteal:
                             // The two numbers are consecutive ranges of four, 0 to 3, 4 to 7, 8 to
@@ -259,7 +259,7 @@ namespace Pongout.World
                 }
 
                 // Check for team settings
-                if (block != null && Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.Team &&
+                if (block != null && Pongout.Instance.GameSettings.GameMode == PongoutData.Game_Mode.TagBaddle &&
                     block.BaddleBlock == null && !block.Invunerable)
                 {
                     block.Owner = null;
@@ -280,20 +280,20 @@ namespace Pongout.World
                     // for its shape.
                     if (block.Owner == null)
                     {
-                        if (block.btype == PongoutData.BrickType.SQUARE)
+                        if (block.btype == PongoutData.BrickType.Square)
                             block.Image = m_StringTable.GetTexture(nBox);
-                        if (block.btype == PongoutData.BrickType.CIRCLE)
+                        if (block.btype == PongoutData.BrickType.Circle)
                             block.Image = m_StringTable.GetTexture(nCircle);
-                        if (block.btype == PongoutData.BrickType.TRIANGLE)
+                        if (block.btype == PongoutData.BrickType.Triangle)
                         {
                             Triangle tri = (Triangle)block;
-                            if(tri.HypFacing == PongoutData.HYP_FACING.BOTTOM_LEFT)
+                            if(tri.HypFacing == PongoutData.HYP_FACING.BottomLeft)
                                 block.Image = m_StringTable.GetTexture(nBLTri);
-                            if (tri.HypFacing == PongoutData.HYP_FACING.BOTTOM_RIGHT)
+                            if (tri.HypFacing == PongoutData.HYP_FACING.BottomRight)
                                 block.Image = m_StringTable.GetTexture(nBRTri);
-                            if (tri.HypFacing == PongoutData.HYP_FACING.TOP_LEFT)
+                            if (tri.HypFacing == PongoutData.HYP_FACING.TopLeft)
                                 block.Image = m_StringTable.GetTexture(nTLTri);
-                            if (tri.HypFacing == PongoutData.HYP_FACING.TOP_RIGHT)
+                            if (tri.HypFacing == PongoutData.HYP_FACING.TopRight)
                                 block.Image = m_StringTable.GetTexture(nTRTri);
                         }
                     }
@@ -302,13 +302,13 @@ namespace Pongout.World
 
                 switch (e.ObstacleType)
                 {
-                    case PongoutData.ObstacleType.CANNON:
+                    case PongoutData.ObstacleType.Cannon:
                         obInstant = new Cannon(position);
                         break;
-                    case PongoutData.ObstacleType.FADING_TRIANGLE:
+                    case PongoutData.ObstacleType.FadingTriangle:
                         obInstant = new FadingTriangle(position);
                         break;
-                    case PongoutData.ObstacleType.WORMHOLES:
+                    case PongoutData.ObstacleType.WormHole:
                         obInstant = new WormHole(position);
                         break;
                 }

@@ -83,16 +83,16 @@ namespace Pongout.World
 
             switch (players)
             {
-                case PongoutData.Game_Mode.one_player:
+                case PongoutData.Game_Mode.OnePlayer:
                     playerlist = myContent.OnePlayer;
                     break;
-                case PongoutData.Game_Mode.two_player:
+                case PongoutData.Game_Mode.TwoPlayer:
                     playerlist = myContent.TwoPlayer;
                     break;
-                case PongoutData.Game_Mode.three_player:
+                case PongoutData.Game_Mode.ThreePlayer:
                     playerlist = myContent.ThreePlayer;
                     break;
-                case PongoutData.Game_Mode.four_player:
+                case PongoutData.Game_Mode.FourPlayer:
                     playerlist = myContent.FourPlayer;
                     break;
                 default:
@@ -101,13 +101,13 @@ namespace Pongout.World
             }
             switch (gameType)
             {
-                case PongoutData.Game_Mode.life_baddle:
+                case PongoutData.Game_Mode.LifeBaddle:
                     fgtlist = myContent.LifeBaddle;
                     break;
-                case PongoutData.Game_Mode.tag_baddle:
+                case PongoutData.Game_Mode.TagBaddle:
                     fgtlist =  myContent.TagBaddle;
                     break;
-                case PongoutData.Game_Mode.point_baddle:
+                case PongoutData.Game_Mode.PointBaddle:
                     fgtlist = myContent.PointBaddle;
                     break;
                 default:

@@ -19,7 +19,7 @@ namespace Pongout.Networking.Messages
         /// </summary>
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.BallInformation; }
+            get { return NetworkMessageType.BallInfo; }
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace Pongout.Networking.Messages
 
         private List<byte> _Value;
         public List<byte> ByteList { get { return _Value; } set { _Value = value; } }
-        public override NetworkMessageType MessageType { get { return NetworkMessageType.BYTE_LIST_MESSAGE; } }
+        public override NetworkMessageType MessageType { get { return NetworkMessageType.ByteList; } }
 
         public ByteListNetworkMessage(NetworkMessageName msgName)
             : base(msgName)

@@ -19,7 +19,7 @@ namespace Pongout.Networking.Messages
     {
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.GameSettingsInfo; }
+            get { return NetworkMessageType.GameSettings; }
         }
 
         public GameSettingsMessage(GameSettings settings)
@@ -156,13 +156,13 @@ namespace Pongout.Networking.Messages
                 // network input.
                 if (n.IsLocal)
                 {
-                    spot.choice = Player_Choice.Player;
+                    spot.choice = Player_Choice.Humman;
                     LocalNetworkGamer localPlayer = (LocalNetworkGamer)n;
                     spot.control = new global::Pongout.Input.Controler(localPlayer.SignedInGamer.PlayerIndex);
                 }
                 else
                 {
-                    spot.choice = Player_Choice.Remote;
+                    spot.choice = Player_Choice.Networked;
                 }
                 // The seat number read from the packet is overwritten by its position in the list.
                 spot.SpotNumber = i;

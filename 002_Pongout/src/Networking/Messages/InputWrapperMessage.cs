@@ -10,7 +10,7 @@ namespace Pongout.Networking.Messages
 {
     public class InputWrapperMessage : NetworkMessage
     {
-        public override NetworkMessageType MessageType { get { return NetworkMessageType.INPUT_WRAPPER_MESSAGE; } }
+        public override NetworkMessageType MessageType { get { return NetworkMessageType.InputWrapper; } }
         
         public InputWrapper InputWrapper { get; private set; }
 

@@ -13,7 +13,7 @@ namespace Pongout.Networking.Messages
         /// </summary>
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.IntMessage; }
+            get { return NetworkMessageType.Int; }
         }
 
         public IntMessage(NetworkMessageName name)

@@ -27,7 +27,7 @@ namespace Pongout.Networking.Messages
         /// </summary>
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.ItemInformation; }
+            get { return NetworkMessageType.ItemMessage; }
         }
 
         /// <summary>

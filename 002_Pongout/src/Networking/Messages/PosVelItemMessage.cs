@@ -59,7 +59,7 @@ namespace Pongout.Networking.Messages
         /// </summary>
         public override NetworkMessageType MessageType
         {
-            get { return NetworkMessageType.PosVelItemInformation; }
+            get { return NetworkMessageType.PosVel; }
         }
 
         /// <summary>

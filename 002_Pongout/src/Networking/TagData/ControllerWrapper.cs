@@ -42,9 +42,9 @@ namespace Pongout.Networking.TagData
         {
             ControllerButtons button = 0;
             if (controller.isButtonDown(Buttons.LeftStick))
-                button = button | ControllerButtons.LEFTS;
+                button = button | ControllerButtons.LeftJoystick;
             if (controller.isButtonDown(Buttons.RightStick))
-                button = button | ControllerButtons.RIGHTS;
+                button = button | ControllerButtons.RightJoystick;
             if (controller.isButtonDown(Buttons.X))
                 button = button | ControllerButtons.X;
             if (controller.isButtonDown(Buttons.Y))
@@ -54,25 +54,25 @@ namespace Pongout.Networking.TagData
             if (controller.isButtonDown(Buttons.B))
                 button = button | ControllerButtons.B;
             if (controller.isButtonDown(Buttons.DPadUp))
-                button = button | ControllerButtons.DUP;
+                button = button | ControllerButtons.DPadUp;
             if (controller.isButtonDown(Buttons.DPadDown))
-                button = button | ControllerButtons.DDWN;
+                button = button | ControllerButtons.DPadDown;
             if (controller.isButtonDown(Buttons.DPadLeft))
-                button = button | ControllerButtons.DLEFT;
+                button = button | ControllerButtons.DPadLeft;
             if (controller.isButtonDown(Buttons.DPadRight))
-                button = button | ControllerButtons.DRIGHT;
+                button = button | ControllerButtons.DPadRight;
             if (controller.isButtonDown(Buttons.Back))
-                button = button | ControllerButtons.BACK;
+                button = button | ControllerButtons.Back;
             if (controller.isButtonDown(Buttons.Start))
-                button = button | ControllerButtons.START;
+                button = button | ControllerButtons.Start;
             if (controller.isButtonDown(Buttons.LeftShoulder))
-                button = button | ControllerButtons.LEFTB;
+                button = button | ControllerButtons.LeftBumper;
             if (controller.isButtonDown(Buttons.RightShoulder))
-                button = button | ControllerButtons.RIGHTB;
+                button = button | ControllerButtons.RightBumper;
             if (controller.isButtonDown(Buttons.LeftTrigger))
-                button = button | ControllerButtons.LEFTT;
+                button = button | ControllerButtons.LeftTrigger;
             if (controller.isButtonDown(Buttons.RightTrigger))
-                button = button | ControllerButtons.RIGHTT;
+                button = button | ControllerButtons.RightTrigger;
 
             ButtonsPressed = button;
             LeftJoy = controller.LeftStick;
@@ -115,9 +115,9 @@ namespace Pongout.Networking.TagData
         {
             Buttons button = 0;
 
-            if (And(ControllerButtons.LEFTS))
+            if (And(ControllerButtons.LeftJoystick))
                 button = button | Buttons.LeftStick;
-            if (And(ControllerButtons.RIGHTS))
+            if (And(ControllerButtons.RightJoystick))
                 button = button | Buttons.RightStick;
             if (And(ControllerButtons.X))
                 button = button | Buttons.X;
@@ -127,25 +127,25 @@ namespace Pongout.Networking.TagData
                 button = button | Buttons.A;
             if (And(ControllerButtons.B))
                 button = button | Buttons.B;
-            if (And(ControllerButtons.DUP))
+            if (And(ControllerButtons.DPadUp))
                 button = button | Buttons.DPadUp;
-            if (And(ControllerButtons.DDWN))
+            if (And(ControllerButtons.DPadDown))
                 button = button | Buttons.DPadDown;
-            if (And(ControllerButtons.DLEFT))
+            if (And(ControllerButtons.DPadLeft))
                 button = button | Buttons.DPadLeft;
-            if (And(ControllerButtons.DRIGHT))
+            if (And(ControllerButtons.DPadRight))
                 button = button | Buttons.DPadRight;
-            if (And(ControllerButtons.BACK))
+            if (And(ControllerButtons.Back))
                 button = button | Buttons.Back;
-            if (And(ControllerButtons.START))
+            if (And(ControllerButtons.Start))
                 button = button | Buttons.Start;
-            if (And(ControllerButtons.LEFTB))
+            if (And(ControllerButtons.LeftBumper))
                 button = button | Buttons.LeftShoulder;
-            if (And(ControllerButtons.RIGHTB))
+            if (And(ControllerButtons.RightBumper))
                 button = button | Buttons.RightShoulder;
-            if (And(ControllerButtons.LEFTT))
+            if (And(ControllerButtons.LeftTrigger))
                 button = button | Buttons.LeftTrigger;
-            if (And(ControllerButtons.RIGHTT))
+            if (And(ControllerButtons.RightTrigger))
                 button = button | Buttons.RightTrigger;
 
             return button;

@@ -26,19 +26,19 @@ namespace Pongout.Objects.Obstacles
         #region Initiailization
 
         public Obstacle(Vector2 pos, int drawOrder, int frameDur, int start, int end)
-            :base(pos, drawOrder, frameDur, start, end, SPRITE_SHEET_TYPE.DEFAULT_ANIMATED_SPRITE) 
+            :base(pos, drawOrder, frameDur, start, end, SPRITE_SHEET_TYPE.Obstacle) 
         {
             // Every new obstacle replaces the shared generator, so the last obstacle built decides
             // the generator all obstacles use.
             randNum = new Random();
-            sSType = SPRITE_SHEET_TYPE.DEFAULT_ANIMATED_SPRITE;
+            sSType = SPRITE_SHEET_TYPE.Obstacle;
         }
 
         public Obstacle(Vector2 pos, int drawOrder, int frameDur, String start, String end)
             : base(pos, drawOrder, frameDur, start, end)
         {
             randNum = new Random();
-            sSType = SPRITE_SHEET_TYPE.DEFAULT_ANIMATED_SPRITE;
+            sSType = SPRITE_SHEET_TYPE.Obstacle;
         }
         #endregion
 
