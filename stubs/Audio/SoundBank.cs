@@ -1,5 +1,7 @@
 // Stand-in for XNA's XACT SoundBank (Microsoft.Xna.Framework.Audio). It is silent, so the sound
 // bank file (.xsb) is not read and every cue name gives a cue.
+using System;
+
 namespace Microsoft.Xna.Framework.Audio
 {
     /// <summary>
@@ -7,6 +9,12 @@ namespace Microsoft.Xna.Framework.Audio
     /// </summary>
     public class SoundBank
     {
+        /// <summary>
+        /// Raised with the cue's name each time PlayCue plays one: the only trace a silent bank
+        /// leaves of a sound effect (tests listen to it).
+        /// </summary>
+        internal event Action<string> CuePlayed;
+
         /// <summary>
         /// Creates a sound bank. The file is not opened.
         /// </summary>
@@ -33,6 +41,8 @@ namespace Microsoft.Xna.Framework.Audio
         public void PlayCue(string name)
         {
             new Cue(name).Play();
+            if (CuePlayed != null)
+                CuePlayed(name);
         }
     }
 }
