@@ -4,6 +4,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Net;
+using Pongout.Networking;
 using Pongout.StateManager;
 #endregion
 
@@ -44,13 +45,20 @@ namespace Pongout.Screens
         }
 
         /// <summary>
-        /// The gamers this console puts into a session: the profile of the player who chose.
-        /// NetworkManager sends every message as the console's first local gamer, so one gamer
-        /// per console plays.
+        /// The gamers this console puts into a session: the profile of the player who chose,
+        /// then the console's other signed-in profiles, up to NetworkManager.MaxLocalGamers.
         /// </summary>
         public static IEnumerable<SignedInGamer> ChooseGamers(NetworkSessionType sessionType, PlayerIndex playerIndex)
         {
-            return new SignedInGamer[] { Gamer.SignedInGamers[playerIndex] };
+            SignedInGamer primaryGamer = Gamer.SignedInGamers[playerIndex];
+            List<SignedInGamer> gamers = new List<SignedInGamer> { primaryGamer };
+
+            foreach (SignedInGamer gamer in Gamer.SignedInGamers)
+            {
+                if (gamer != primaryGamer && gamers.Count < NetworkManager.Instance.MaxLocalGamers)
+                    gamers.Add(gamer);
+            }
+            return gamers;
         }
 
         #endregion
@@ -72,11 +80,14 @@ namespace Pongout.Screens
 
         /// <summary>
         /// Leaves the session of the game's component and goes back to the main menu for that
-        /// player.
+        /// player. When another local gamer has already left it this frame, there is nothing left
+        /// to leave.
         /// </summary>
         public static void LeaveSession(ScreenManager screenManager, PlayerIndex playerIndex)
         {
-            screenManager.Game.Components.OfType<NetworkSessionComponent>().First().Leave(playerIndex, null);
+            NetworkSessionComponent component = screenManager.Game.Components.OfType<NetworkSessionComponent>().FirstOrDefault();
+            if (component != null)
+                component.Leave(playerIndex, null);
         }
 
         void GamerLeft(object sender, GamerLeftEventArgs e)
