@@ -233,15 +233,15 @@ namespace Pongout.Screens
                         if (gamer != null)
                         {
                             netGamerCount++;
-                            if (_PlayersRdy[i])
+                            if (_PlayersRdy[i] || gamer.IsLocal)
                             {
                                 readyCount++;
                             }
                         }
                     }
                     // Only slots that hold a gamer are counted, so empty or AI slots never hold up
-                    // the start. If every slot is empty, 0 >= 0 and the start message goes out at
-                    // once.
+                    // the start. The host's own console sends no ready messages, so its gamers
+                    // count as ready: with only local gamers the start message goes out at once.
                     if (readyCount >= netGamerCount)
                     {
                         BoolNetworkMessage startMsg = new BoolNetworkMessage(NetworkMessageName.Start);
