@@ -90,7 +90,7 @@ namespace Pongout.Screens
             // Rebuilds all four spots from scratch. The first cPlayers slots take gamers in
             // AllGamers order, and the rest are marked None. cPlayers is expected to be at most 4,
             // the size of both the spot array and the box table. A slot below cPlayers with no
-            // matching gamer keeps the array default.
+            // matching gamer is marked None too, as an empty seat.
             NetworkManager networkManager = NetworkManager.Instance;
             // Top-left screen position of each player box, indexed by spot number.
             Vector2[] playerBoxes = new Vector2[]
@@ -140,7 +140,7 @@ namespace Pongout.Screens
                 }
              }
             // Marking the leftover spots None is what lets the open-spot searches find them.
-            for (int i = cPlayers; i < 4; i++)
+            for (int i = Math.Min(cPlayers, gamers.Count); i < 4; i++)
             {
                 Spot playerInfo = new Spot();
 
