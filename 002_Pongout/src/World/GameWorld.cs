@@ -224,6 +224,12 @@ namespace Pongout.World
 
                 if (wrapper != null)
                 {
+                    // A local gamer's own controller still releases the ball and cycles the
+                    // paddle powers, as in local play.
+                    if (pad.Owner.myControler != null)
+                    {
+                        pad.Owner.myControler.update();
+                    }
                     pad.leftStick = wrapper.CurrentState.LeftJoy;
                     pad.rightStick = wrapper.CurrentState.RightJoy;
 
