@@ -17,7 +17,7 @@ namespace Pongout.AI.Modes
         public EasyMode(PlayerIndex owner)
             : base(owner)
         {
-            name = "Easy AI " + (this.myPlayer+1);
+            name = "Easy AI " + ((int)this.myPlayer+1);
             _Accuracy = .7f;
             ReactionTime= .1f;
             REVERSAL_PENALTY = 0.4f;
