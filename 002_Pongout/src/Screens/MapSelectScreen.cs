@@ -278,6 +278,10 @@ namespace Pongout.Screens
         void addToList(object sender, PlayerIndexEventArgs e)
         {
             ScrollPanel thisList = (ScrollPanel)sender;
+            // No map fits this player count and mode (the trial lists have none for 1 or 3
+            // players), so there is nothing to add.
+            if (thisList.List.Count == 0)
+                return;
             playList.List.Add(thisList.List[thisList.SelectedIndex]);
             playList.scrollToBottom();
 
