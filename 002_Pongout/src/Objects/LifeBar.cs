@@ -99,7 +99,7 @@ namespace Pongout.Objects
             PhysicalInfo.Collideable = true;
             PhysicalInfo.WorldEffected = false;
             PhysicalInfo.Still = false;
-            PhysicalInfo.Velocity = new Vector2(150); //default 150
+            PhysicalInfo.Velocity = isHoriz ? new Vector2(150, 0) : new Vector2(0, 150); //default 150
             calculatePositions();
             poly = new AABB(barWidth, barHeight, barPos);
         }
@@ -369,7 +369,7 @@ namespace Pongout.Objects
                         // Snaps to the paddle-side target so an overshooting frame does not leave
                         // the bar past it.
                         X = finalPos;
-                        PhysicalInfo.Velocity = new Vector2(150); //default 150
+                        PhysicalInfo.Velocity = new Vector2(0, 150); //default 150
                         myState = LifeState.Active;
                         PhysicalInfo.Collideable = true;
                         // The collision box is rebuilt because the bar length may have changed
@@ -386,7 +386,7 @@ namespace Pongout.Objects
                     if (X <= finalPos)
                     {
                         X = finalPos;
-                        PhysicalInfo.Velocity = new Vector2(150); //default 150
+                        PhysicalInfo.Velocity = new Vector2(0, 150); //default 150
                         myState = LifeState.Active;
                         PhysicalInfo.Collideable = true;
                         poly = new AABB(barWidth, barHeight, barPos);
@@ -401,7 +401,7 @@ namespace Pongout.Objects
                     if (Y >= finalPos)
                     {
                         Y = finalPos;
-                        PhysicalInfo.Velocity = new Vector2(150); //default 150
+                        PhysicalInfo.Velocity = new Vector2(150, 0); //default 150
                         myState = LifeState.Active;
                         PhysicalInfo.Collideable = true;
                         poly = new AABB(barWidth, barHeight, barPos);
@@ -416,7 +416,7 @@ namespace Pongout.Objects
                     if (Y <= finalPos)
                     {
                         Y = finalPos;
-                        PhysicalInfo.Velocity = new Vector2(150); //default 150
+                        PhysicalInfo.Velocity = new Vector2(150, 0); //default 150
                         myState = LifeState.Active;
                         PhysicalInfo.Collideable = true;
                         poly = new AABB(barWidth, barHeight, barPos);
