@@ -11,7 +11,8 @@ namespace Pongout.Objects.Obstacles
     {
         /// <summary>
         /// Shared by all cannons so the early-fire check can count every held ball; raised on each
-        /// catch and lowered on each shot.
+        /// catch and lowered on each shot, and cleared when a level builds its cannons so balls
+        /// left in the cannons of an earlier match do not count.
         /// </summary>
         private static int totalBallsInCannons=0;//amount of balls currently in any of the cannons
         /// <summary>
@@ -42,6 +43,7 @@ namespace Pongout.Objects.Obstacles
         public cannonDirections cannonDir { set { cannonDirection = value; } }
         public Cannon(Vector2 pos) : base(pos, 101, 100, 2, 9)
         {
+            totalBallsInCannons = 0;
             PhysicalInfo.WorldEffected = false;
             PhysicalInfo.Still = true;
             PhysicalInfo.Collideable = true;
@@ -51,6 +53,7 @@ namespace Pongout.Objects.Obstacles
         }//constructor for static cannon
         public Cannon(Vector2 pos, int drawOrder, int frameDur, string start, string end) : base(pos, 101, 100, start, end)
         {
+            totalBallsInCannons = 0;
             PhysicalInfo.WorldEffected = false;
             PhysicalInfo.Still = true;
             PhysicalInfo.Collideable = true;

@@ -17,7 +17,8 @@ namespace Pongout.Objects.Obstacles
         /// </summary>
         static List<WormHole> wormHoleList = new List<WormHole>();
         /// <summary>
-        /// Counts balls held across all wormholes. It goes up in doActoin and down in fire.
+        /// Counts balls held across all wormholes. It goes up in doActoin and down in fire, and
+        /// starts again at zero with the wormhole list.
         /// </summary>
         static int heldBalls = 0;
         /// <summary>
@@ -60,6 +61,7 @@ namespace Pongout.Objects.Obstacles
         public static void ClearWormHoleList()
         {
             wormHoleList.Clear();
+            heldBalls = 0;
         }
         /// <summary>
         /// The constructor for the WormHole
