@@ -326,6 +326,9 @@ namespace Pongout.Tests
                     BreakAllBricks(match, Players(match)[0]);
                     GameThread.Frames(70);
                     Assert.Equal(3, Get<int>(match, "timeLeft"));
+                    // At zero the game-over frames play, with their smoke.
+                    GameThread.Frames(190);
+                    Assert.InRange(ParticleTests.Live("gameOverParticles"), 5, 7);
                     FramesUntil<GameEndScreen>();
                     for (int i = 0; i < 2; i++)
                         sums[i] += Players(match)[i].score;

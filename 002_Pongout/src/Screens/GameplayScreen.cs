@@ -48,6 +48,7 @@ namespace Pongout.Screens
         SmokeScreenRight rightSmokeScreen;
         SmokeScreenUp upSmokeScreen;
         LifeHitSystem lifeHitSystem;
+        GameOverSystem gameOverParticles;
 
         Texture2D[] playerPlates;
 
@@ -168,6 +169,8 @@ namespace Pongout.Screens
             rightSmokeScreen.Initialize();
             lifeHitSystem = new LifeHitSystem(this, 4);
             lifeHitSystem.Initialize();
+            gameOverParticles = new GameOverSystem(this, 1);
+            gameOverParticles.Initialize();
 
             // The start speed uses only the lower 75% of the ball's speed range. At
             // BallSpeedPercent 1 the start speed is MIN plus 0.75 of the range. At 0 it is MIN.
@@ -342,6 +345,7 @@ namespace Pongout.Screens
             leftSmokeScreen.LoadContent();
             rightSmokeScreen.LoadContent();
             lifeHitSystem.LoadContent();
+            gameOverParticles.LoadContent();
 
             if (content == null)
                 content = new ContentManager(ScreenManager.Game.Services, "Content");
@@ -475,6 +479,7 @@ namespace Pongout.Screens
                 }
 
                 _GameOver.update(gameTime);
+                gameOverParticles.Update(gameTime);
 
                 _GOSoundTimer += gameTime.ElapsedGameTime.Milliseconds;
 
@@ -500,6 +505,7 @@ namespace Pongout.Screens
                         if (!_GameOver.Playing && !_GameOverPlayed)
                         {
                             _GameOver.play();
+                            gameOverParticles.AddParticles(new Vector2(640, 360));
                             _GameOverPlayed = true;
                             _GOSoundTimer = 0;
                         }
@@ -551,8 +557,9 @@ namespace Pongout.Screens
                     movePlayerOffScreen(dyingPlayers[i], gameTime);
                 }
 
-                // Once the clock reaches zero, the world, walls and particles stop updating. The
-                // HUD still updates so the game-over frames keep showing.
+                // Once the clock reaches zero, the world, walls and their particles stop updating.
+                // The HUD and the game-over particles still update so the game-over frames keep
+                // showing.
                 if (timeLeft > 0)
                 {
                     wallBuildUpdate(gameTime);
@@ -703,6 +710,7 @@ namespace Pongout.Screens
             rightSmokeScreen.Draw(gameTime);
             leftSmokeScreen.Draw(gameTime);
             lifeHitSystem.Draw(gameTime);
+            gameOverParticles.Draw(gameTime);
 
             if (_WaitingToStart)
             {
