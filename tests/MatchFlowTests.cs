@@ -22,21 +22,11 @@ namespace Pongout.Tests
     /// </summary>
     public class MatchFlowTests
     {
-        static VirtualPad pad;
-        static PlayerIndex padIndex;
+        const PlayerIndex padIndex = PlayerIndex.One;
 
-        /// <summary>This class's pad, attached once; other classes may have taken lower indexes.</summary>
         static VirtualPad Pad
         {
-            get
-            {
-                if (pad == null)
-                {
-                    padIndex = (PlayerIndex)Enumerable.Range(0, 4).First(i => !GamePad.GetState((PlayerIndex)i).IsConnected);
-                    pad = new VirtualPad();
-                }
-                return pad;
-            }
+            get { return VirtualPad.Of(padIndex); }
         }
 
         /// <summary>A private field of the game's object (or of its base classes).</summary>

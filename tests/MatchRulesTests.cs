@@ -22,20 +22,11 @@ namespace Pongout.Tests
     /// </summary>
     public class MatchRulesTests
     {
-        static readonly List<PlayerIndex> pads = new List<PlayerIndex>();
-        static readonly List<VirtualPad> padDevices = new List<VirtualPad>();
-
-        /// <summary>The n-th pad of these tests (attached once), and the player index it reads as.</summary>
+        /// <summary>The n-th pad of these tests, and the player index it reads as.</summary>
         internal static VirtualPad Pad(int n, out PlayerIndex index)
         {
-            while (pads.Count <= n)
-            {
-                bool[] was = Enumerable.Range(0, 4).Select(i => GamePad.GetState((PlayerIndex)i).IsConnected).ToArray();
-                padDevices.Add(new VirtualPad());
-                pads.Add((PlayerIndex)Enumerable.Range(0, 4).First(i => !was[i] && GamePad.GetState((PlayerIndex)i).IsConnected));
-            }
-            index = pads[n];
-            return padDevices[n];
+            index = (PlayerIndex)n;
+            return VirtualPad.Of(index);
         }
 
         /// <summary>

@@ -21,7 +21,6 @@ namespace Pongout.Tests
     public class MenuTests
     {
         const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-        static VirtualPad pad;
 
         /// <summary>The label of the entry a menu has selected (the top screen by default).</summary>
         internal static string Selected(GameScreen menu = null)
@@ -209,7 +208,7 @@ namespace Pongout.Tests
         {
             GameThread.Run(game =>
             {
-                pad = pad ?? new VirtualPad();
+                VirtualPad pad = VirtualPad.Of(PlayerIndex.One);
                 float fxPercent = Pongout.sFxPercent, musicPercent = Pongout.musicPercent;
                 var audio = SoundEngine.getEngine().getAudioEngine();
                 try

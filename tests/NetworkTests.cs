@@ -25,8 +25,8 @@ namespace Pongout.Tests
     /// </summary>
     public class NetworkTests
     {
+        const PlayerIndex padIndex = PlayerIndex.One;
         static VirtualPad pad;
-        static PlayerIndex padIndex;
 
         [Fact]
         public void PlayOnlineHostsTwoLocalGamersInANetworkedMatchAndQuitsToTheMenu()
@@ -177,12 +177,7 @@ namespace Pongout.Tests
         {
             GameThread.Run(game =>
             {
-                if (pad == null)
-                {
-                    bool[] before = Enumerable.Range(0, 4).Select(i => GamePad.GetState((PlayerIndex)i).IsConnected).ToArray();
-                    pad = new VirtualPad();
-                    padIndex = (PlayerIndex)Enumerable.Range(0, 4).First(i => !before[i] && GamePad.GetState((PlayerIndex)i).IsConnected);
-                }
+                pad = VirtualPad.Of(padIndex);
                 List<SignedInGamer> signedIn = Profiles.ToList();
                 Profiles.Clear();
                 NetworkSession lastSession = NetworkManager.Instance.NetworkSession;

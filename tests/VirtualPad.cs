@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 using Microsoft.Xna.Framework;
@@ -8,8 +9,7 @@ namespace Pongout.Tests
 {
     /// <summary>
     /// A game controller attached to SDL as a virtual joystick with a controller mapping, so that
-    /// MonoGame's GamePad reads it like a real pad (the machines have none). Pads take the player
-    /// indexes in the order they are attached. Use on the game's thread.
+    /// MonoGame's GamePad reads it like a real pad (the machines have none). Use on the game's thread.
     /// </summary>
     sealed class VirtualPad
     {
@@ -40,9 +40,21 @@ namespace Pongout.Tests
         [DllImport(SDL)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
         [DllImport(SDL)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
 
+        static readonly List<VirtualPad> attached = new List<VirtualPad>();
         readonly IntPtr joystick;
 
-        public VirtualPad()
+        /// <summary>
+        /// The pad that reads as this player's, attached the first time a test asks for it (only
+        /// these pads are attached, in player order).
+        /// </summary>
+        public static VirtualPad Of(PlayerIndex player)
+        {
+            while (attached.Count <= (int)player)
+                attached.Add(new VirtualPad());
+            return attached[(int)player];
+        }
+
+        VirtualPad()
         {
             int device = SDL_JoystickAttachVirtual(ControllerType, 6, buttons.Length, 0);
             byte[] guid = new byte[33];

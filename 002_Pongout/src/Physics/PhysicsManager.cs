@@ -180,8 +180,8 @@ namespace Pongout.Physics
             collisionCount = 0;
             // Each pass resolves at most one collision and returns true while more may remain, so
             // the loop runs until a pass finds nothing and moves everything to the end of the
-            // frame.
-            while (detectCollisions(time))
+            // frame, or until the frame's collision budget is spent.
+            while (detectCollisions(time) && collisionCount < MAX_COLLISIONS_PER_FRAME)
             {
             }
 
