@@ -275,6 +275,26 @@ namespace Pongout.Tests
         }
 
         [Fact]
+        public void ABallPassesItsOwnersLifeBarWhileTheOtherBallsKeepMoving()
+        {
+            GameThread.Run(game =>
+            {
+                GameWorld world = StartMatch(Game_Mode.LifeBaddle, "Outpost", 4);
+                Player two = PlayerOf(world, PlayerIndex.Two);
+                LifeBar bar = world.OtherObjects.OfType<LifeBar>().Single(b => b.Owner == two);
+                // Two's ball goes at Two's bar above the paddle while One's ball crosses the arena.
+                Assert.True(RunUntil(() => bar.State == LifeState.Active && bar.poly.CenterPoint.Y < 200, 10 * 60));
+                float score = two.score;
+                Ball own = Serve(two.Paddle, new Vector2(520, bar.poly.CenterPoint.Y - 8), new Vector2(300, 0));
+                Ball other = Serve(PlayerOf(world, PlayerIndex.One).Paddle, new Vector2(200, 100), new Vector2(0, 300));
+                GameThread.Frames(30);
+                Assert.Equal(score + Player.MY_BALL_PAST_ME, two.score);
+                Assert.Equal(3, two.Lives);
+                Assert.True(other.Y > 220);
+            });
+        }
+
+        [Fact]
         public void InTagABallRecoloursAnotherPlayersBrickToItsOwner()
         {
             GameThread.Run(game =>
@@ -337,6 +357,8 @@ namespace Pongout.Tests
         // Moving past it, or away from it: no hit.
         [InlineData(20, 0, 0, 20, false, false, float.PositiveInfinity, 0f)]
         [InlineData(20, 0, -20, 0, false, false, float.PositiveInfinity, 0f)]
+        // Already touching it: not a meeting still to come.
+        [InlineData(10, 0, 20, 0, false, false, float.PositiveInfinity, 0f)]
         public void PolygonsReportOverlapOrTheTimeTheyWillMeet(float otherX, float otherY, float moveX, float moveY,
             bool intersect, bool willIntersect, float time, float pushX)
         {

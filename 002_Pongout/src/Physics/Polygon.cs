@@ -16,6 +16,12 @@ namespace Pongout.Physics
 
         private List<Vector2> points = new List<Vector2>();
 
+        /// <summary>
+        /// Shapes nearer than this (a thousandth of a pixel) already touch: a move that small is
+        /// lost to rounding, so testCollide does not report it as a meeting still to come.
+        /// </summary>
+        private const float TOUCHING_DISTANCE = 0.001f;
+
         #endregion
 
         #region Get/Set
@@ -180,8 +186,11 @@ namespace Pongout.Physics
         /// axis stops overlapping before then.
         /// Intersect: they overlap now; intersectionTime is 0 and MinimumTranslationVector is the
         /// shortest move of this polygon out of the other.
-        /// WillIntersect: they do not overlap now but touch at intersectionTime, a fraction of
-        /// velocity (0 now, 1 at its end; later times are reported too). MinimumTranslationVector
+        /// WillIntersect: they are apart now and touch at intersectionTime, a fraction of velocity
+        /// (0 now, 1 at its end; later times are reported too). Shapes that touch already, closer
+        /// than TOUCHING_DISTANCE, are not reported: a handler that leaves them as they are (a
+        /// ball passing its owner's life bar) would otherwise meet them again at once, every
+        /// pass of the frame. MinimumTranslationVector
         /// then undoes this polygon's approach along the normal of the contact, so it points from
         /// the other polygon towards this one.
         /// Neither: intersectionTime is infinity.
@@ -258,7 +267,7 @@ namespace Pongout.Physics
                 result.intersectionTime = 0f;
                 result.MinimumTranslationVector = pushOut;
             }
-            else if (enterTime >= 0 && enterTime <= exitTime)
+            else if (enterTime * Math.Abs(contactSpeed) > TOUCHING_DISTANCE && enterTime <= exitTime)
             {
                 result.WillIntersect = true;
                 result.intersectionTime = enterTime;
