@@ -41,7 +41,7 @@ namespace Pongout.ParticleSystems
             minRotationSpeed = -MathHelper.PiOver4;
             maxRotationSpeed = MathHelper.PiOver4;
 
-            spriteBlendMode = BlendState.AlphaBlend;
+            spriteBlendMode = BlendState.NonPremultiplied;
         }
     }
 

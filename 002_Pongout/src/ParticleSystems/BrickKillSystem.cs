@@ -38,7 +38,7 @@ namespace Pongout.ParticleSystems
             minRotationSpeed = -MathHelper.Pi;
             maxRotationSpeed = MathHelper.Pi;
 
-            spriteBlendMode = BlendState.AlphaBlend;
+            spriteBlendMode = BlendState.NonPremultiplied;
         }
     }
 }

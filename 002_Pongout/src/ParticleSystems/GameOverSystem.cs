@@ -31,7 +31,7 @@ namespace Pongout.ParticleSystems
             maxNumParticles = 7;
             minRotationSpeed = -MathHelper.PiOver4 / 2.0f;
             maxRotationSpeed = MathHelper.PiOver4 / 2.0f;
-            spriteBlendMode = BlendState.AlphaBlend;
+            spriteBlendMode = BlendState.NonPremultiplied;
         }
 
         protected override Vector2 PickRandomDirection()

@@ -198,7 +198,7 @@ namespace Pongout.ParticleSystems
                 if (p.Active)
                 {
                     float alpha = 1f - p.TimeSinceStart / p.Lifetime;
-                    spriteBatch.Draw(texture, p.Position, null, p.Color * alpha, p.Rotation, origin,
+                    spriteBatch.Draw(texture, p.Position, null, new Color(p.Color, alpha), p.Rotation, origin,
                         new Vector2(p.ScaleX, p.ScaleY), SpriteEffects.None, 0f);
                 }
             }

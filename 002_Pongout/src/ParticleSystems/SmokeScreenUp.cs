@@ -41,7 +41,7 @@ namespace Pongout.ParticleSystems
             minRotationSpeed = -MathHelper.PiOver4 / 2.0f;
             maxRotationSpeed = MathHelper.PiOver4 / 2.0f;
 
-            spriteBlendMode = BlendState.AlphaBlend;
+            spriteBlendMode = BlendState.NonPremultiplied;
         }
 
         protected override Vector2 PickRandomDirection()

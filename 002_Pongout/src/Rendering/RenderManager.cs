@@ -28,7 +28,7 @@ namespace Pongout.Rendering
         /// </summary>
         public void draw()
         {
-            batch.Begin();
+            batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             foreach (BaseObject obj in drawList)
             {
                 obj.draw(batch);
@@ -39,7 +39,7 @@ namespace Pongout.Rendering
 
         public void draw(Camera cam, SpriteBatch sbatch)
         {
-            sbatch.Begin();
+            sbatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             foreach (BaseObject obj in drawList)
             {
                 obj.draw(sbatch, cam);

@@ -148,7 +148,7 @@ namespace Pongout.Screens
             // of it.
             Color color = new Color(255, 255, 255, (int)TransitionAlpha);
             
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(bgBox, dstRect, color);
             

@@ -363,7 +363,7 @@ namespace Pongout.Screens
         {
 
             SpriteBatch batch = ScreenManager.SpriteBatch;
-            batch.Begin();
+            batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             batch.Draw(bg, Vector2.Zero, Color.White);
             batch.Draw(divBar, new Vector2(514, 332), Color.White);
 

@@ -702,7 +702,7 @@ namespace Pongout.Screens
             
             world.draw();
             //Draw Particles
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             brickParticles.Draw(gameTime);
             ballParticles.Draw(gameTime);
             upSmokeScreen.Draw(gameTime);

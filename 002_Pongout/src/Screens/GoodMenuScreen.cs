@@ -227,7 +227,7 @@ namespace Pongout.Screens
             base.Draw(gameTime);
 
             // Draw each menu entry in turn. Spritebatches cant be nested so they must all be sequentially started...ugh
-            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             foreach (MenuComponent comp in MenuEntries)
             {
                 comp.draw(ScreenManager.SpriteBatch, gameTime);

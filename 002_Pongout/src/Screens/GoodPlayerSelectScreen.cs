@@ -322,7 +322,7 @@ namespace Pongout.Screens
             base.Draw(gameTime);
 
             SpriteBatch sBatch = ScreenManager.SpriteBatch;
-            sBatch.Begin();
+            sBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             foreach (Spot s in spots)
             {

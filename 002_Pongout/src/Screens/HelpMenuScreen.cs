@@ -134,7 +134,7 @@ namespace Pongout.Screens
             base.Draw(gameTime);
             // The help page is drawn in its own batch after the base screen, so it lies on top of
             // the content box and menu bar.
-            ScreenManager.SpriteBatch.Begin();
+            ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             // Only TextButtons pick a page; when the header, a panel or nothing is selected, only
             // the base screen is drawn.
             TextButton selectedButton = selectedComp as TextButton;

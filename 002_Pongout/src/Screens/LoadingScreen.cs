@@ -117,7 +117,7 @@ namespace Pongout.Screens
             {
                 SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
                 spriteBatch.Draw(bg, Vector2.Zero, Color.White);
                 loadAnim.draw(spriteBatch);

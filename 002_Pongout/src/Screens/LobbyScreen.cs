@@ -521,7 +521,7 @@ namespace Pongout.Screens
             else
                 position.X += transitionOffset * 512;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Draw all the gamertags
             int i = 0;

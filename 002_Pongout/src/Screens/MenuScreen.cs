@@ -128,7 +128,7 @@ namespace Pongout.Screens
 
             Vector2 position = new Vector2(100, 150);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             for (int i = 0; i < menuEntries.Count; i++)
             {
@@ -138,7 +138,7 @@ namespace Pongout.Screens
 
             Vector2 titlePosition = new Vector2(ScreenManager.GraphicsDevice.Viewport.Width / 2, 80);
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(192, 192, 192) * (TransitionAlpha / 255f);
+            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
 
             spriteBatch.DrawString(font, menuTitle, titlePosition, titleColor, 0,
                                    titleOrigin, 1.25f, SpriteEffects.None, 0);

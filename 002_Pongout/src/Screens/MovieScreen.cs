@@ -131,7 +131,7 @@ namespace Pongout.Screens
 
             spriteBatch.End();
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             if (videoPlayer.State == MediaState.Stopped && played)
             {

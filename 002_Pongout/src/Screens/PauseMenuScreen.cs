@@ -104,7 +104,7 @@ namespace Pongout.Screens
             Vector2 vpCenter = new Vector2(vp.Width, vp.Height) / 2;
             SpriteBatch sBatch = ScreenManager.SpriteBatch;
 
-            sBatch.Begin();
+            sBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 Vector2 pPos = new Vector2();
                 pPos.X = vpCenter.X - (playPlate.Width / 2);
                 pPos.Y = vpCenter.Y - (playPlate.Height / 2);

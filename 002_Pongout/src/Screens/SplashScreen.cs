@@ -76,7 +76,7 @@ namespace Pongout.Screens
             SpriteBatch sb = ScreenManager.SpriteBatch;
 
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, Color.Black, 0, 0);
-            sb.Begin();
+            sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             sb.Draw(_SplashImage, Vector2.Zero, Color.White);
             sb.End();

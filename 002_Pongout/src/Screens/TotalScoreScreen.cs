@@ -403,7 +403,7 @@ namespace Pongout.Screens
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch sBatch = ScreenManager.SpriteBatch;
-            sBatch.Begin();
+            sBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             sBatch.Draw(bg, Vector2.Zero, Color.White);
             // Centre divider drawn before the quadrant text so the text lies on top.
             sBatch.Draw(divBar, new Vector2(514, 332), Color.White);

@@ -300,7 +300,7 @@ namespace Pongout.StateManager
             // values outside 0 to 255 wrap when cast to byte.
             Viewport viewport = GraphicsDevice.Viewport;
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(blankTexture,
                              new Rectangle(0, 0, viewport.Width, viewport.Height),
                              new Color((byte)0, (byte)0, (byte)0, (byte)alpha));

@@ -203,7 +203,7 @@ namespace Pongout.Screens
             // Fade the popup alpha during transitions.
             Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // Draw the background rectangle.
             spriteBatch.Draw(gradientTexture, backgroundRectangle, new Color(Color.Black, color.A));
@@ -315,7 +315,7 @@ namespace Pongout.Screens
 
         public override void Draw(GameTime gameTime)
         {
-            base.ScreenManager.SpriteBatch.Begin();
+            base.ScreenManager.SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             base.ScreenManager.SpriteBatch.Draw(bg, Vector2.Zero, Color.White);
             base.ScreenManager.SpriteBatch.End();
 
@@ -853,7 +853,7 @@ namespace Pongout.ParticleSystems {
             maxRotationSpeed = MathHelper.Pi;
 
 
-            spriteBlendMode = BlendState.AlphaBlend;
+            spriteBlendMode = BlendState.NonPremultiplied;
 
         }
 
