@@ -89,7 +89,12 @@ namespace Pongout.Tests
                 if (Top is MovieScreen && i % 60 == 59)
                     Press(Keys.Enter);
                 else
+                {
+                    // The intro plays by the wall clock, as a media player does.
+                    if (Top is MovieScreen)
+                        Thread.Sleep(frameTime);
                     Frame(i % 10 == 0);
+                }
             }
             StartScreens.Add(Top.GetType());
         }
