@@ -43,6 +43,8 @@ namespace Pongout.Tests
         {
             GameThread.Run(game =>
             {
+                // By player count alone, each level whose modes allow it.
+                Assert.Equal(new[] { "Arrows", "X-Out", "Hourglass" }, LevelManager.Instance.LevelNames(Game_Mode.TwoPlayer));
                 GameSettings saved = game.GameSettings;
                 try
                 {
@@ -133,6 +135,10 @@ namespace Pongout.Tests
                 foreach (Type t in new[] { typeof(BrickType), typeof(HYP_FACING), typeof(PowerupType), typeof(ObstacleType), typeof(PADDLE_POWER_TYPE) })
                     kinds.UnionWith(Enum.GetValues(t).Cast<object>().Where(v => Convert.ToInt32(v) != 0));
                 Assert.Empty(kinds.Except(seen));
+
+                // A texture that is neither content nor a file is an error, and no entry.
+                Assert.ThrowsAny<Exception>(() => Level.StringTable.LoadTexture("Squares\\purple", out int purple));
+                Assert.Equal(-1, Level.StringTable.GetID("Squares\\purple"));
             });
         }
 

@@ -9,6 +9,7 @@ using Pongout.AI;
 using Pongout.Objects;
 using Pongout.Screens;
 using Pongout.StateManager;
+using Pongout.Util;
 using Pongout.World;
 using PongoutData;
 using Xunit;
@@ -255,6 +256,26 @@ namespace Pongout.Tests
                 Assert.IsType<MessageBoxScreen>(GameThread.Top);
                 Pad.Press(Buttons.A);
                 FramesUntil<MainMenuScreen>();
+            });
+        }
+
+        [Fact]
+        public void TheMapListsTakeAnyPlayersPressesAndKeepTheNewestMapInView()
+        {
+            GameThread.Run(game =>
+            {
+                GameSettings saved = game.GameSettings;
+                game.GameSettings = new GameSettings { PlayerMode = Game_Mode.TwoPlayer, GameMode = Game_Mode.PointBaddle };
+                GameThread.Show(new BackgroundScreen(), new MapSelectScreen());
+                ScrollPanel playList = Get<ScrollPanel>(GameThread.Top, "playList");
+                int fit = Get<int>(playList, "howManyFit");
+                for (int i = 0; i < fit; i++)
+                    Press(Keys.Enter);
+                Press(Keys.Down, Keys.Enter);
+                Assert.Equal(Enumerable.Repeat("Arrows", fit).Append("Hourglass"), playList.List);
+                Assert.Equal(fit, playList.SelectedIndex);
+                Assert.Equal(1, Get<int>(playList, "top"));
+                game.GameSettings = saved;
             });
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Pongout.Input;
 using Pongout.Objects;
@@ -138,6 +139,9 @@ namespace Pongout.Tests
                         Vector2 from = twosBall.Position;
                         GameThread.Frame();
                         Assert.Equal(-2.4f, (twosBall.Position - from).X, 1);
+                        // A position update places it exactly all the same.
+                        twosBall.moveTo(new Vector2(300, 300));
+                        Assert.Equal(new Vector2(300, 300), twosBall.Position);
                         break;
                     case PADDLE_POWER_TYPE.SmokeScreen:
                         GameThread.Frames(30);
@@ -209,13 +213,20 @@ namespace Pongout.Tests
         }
 
         [Theory]
-        [InlineData("X-Out", 2, 470, 168, -300, 0)]
-        [InlineData("Outpost", 4, 60, 136, 300, 0)]
-        public void CannonsAndWormholesTakeTheBallAndReleaseIt(string level, int seats, int x, int y, int vx, int vy)
+        [InlineData("X-Out", 2, 470, 168, -300, 0, false)]
+        [InlineData("Outpost", 4, 60, 136, 300, 0, false)]
+        [InlineData("Outpost", 4, 60, 136, 300, 0, true)]
+        public void CannonsAndWormholesTakeTheBallAndReleaseIt(string level, int seats, int x, int y, int vx, int vy, bool spotsTaken)
         {
             GameThread.Run(game =>
             {
                 GameWorld world = StartMatch(level == "Outpost" ? Game_Mode.LifeBaddle : Game_Mode.PointBaddle, level, seats);
+                // Something stands on every spot around every wormhole: the ball still comes out.
+                if (spotsTaken)
+                    foreach (WormHole hole in world.OtherObjects.OfType<WormHole>().ToList())
+                        for (int i = 0; i < 9; i++)
+                            world.OtherObjects.Add(new ImageObject(game.Content.Load<Texture2D>("Squares\\brown"), hole.Position + new Vector2(i % 3 - 1, i / 3 - 1) * 32, 100)
+                                { PhysicalInfo = { Collideable = false } });
                 Player server = PlayerOf(world, vx < 0 ? PlayerIndex.Two : PlayerIndex.One);
                 Ball ball = Serve(server.Paddle, new Vector2(x, y), new Vector2(vx, vy));
                 Assert.True(RunUntil(() => !ball.Visible, 60));
@@ -368,6 +379,48 @@ namespace Pongout.Tests
             Assert.Equal(time, r.intersectionTime);
             Assert.Equal(pushX, r.MinimumTranslationVector.X, 3);
             Assert.Equal(0f, r.MinimumTranslationVector.Y, 3);
+        }
+
+        [Fact]
+        public void PhysicsMovesToEachHitOfTheFrameInTurnAndAddsGravityOncePerFrame()
+        {
+            GameThread.Run(game =>
+            {
+                PhysicsManager physics = new PhysicsManager(StartMatch(Game_Mode.PointBaddle, "Arrows", 2), 10);
+                Texture2D box = new Texture2D(game.GraphicsDevice, 10, 10);
+                // Two boxes moving 16 px a frame: one hits a wall at 6 px, the other one at 12 px.
+                ImageObject[] boxes = new[] { new Vector2(0, 0), new Vector2(16, 0), new Vector2(0, 100), new Vector2(22, 100), new Vector2(0, 300) }
+                    .Select(at => new ImageObject(box, at, 0) { PolyBounds = new AABB(10, 10, at) }).ToArray();
+                boxes[0].PhysicalInfo.Velocity = boxes[2].PhysicalInfo.Velocity = new Vector2(1000, 0);
+                boxes[1].PhysicalInfo.Still = boxes[3].PhysicalInfo.Still = true;
+                boxes[4].PhysicalInfo.WorldEffected = false;
+                WorldProperties props = new WorldProperties { Gravity = new Vector2(0, 10) };
+                GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+                for (int i = 0; i < 2; i++)
+                {
+                    physics.addImportantObject(boxes[0]);
+                    physics.addImportantObject(boxes[2]);
+                    physics.addImportantObject(boxes[4]);
+                    physics.addBoringObject(boxes[1]);
+                    physics.addBoringObject(boxes[3]);
+                    physics.update(frame, props);
+                }
+                Assert.Equal(new[] { 6f, 12f }, new[] { boxes[0].X, boxes[2].X }.Select(x => (float)Math.Round(x, 3)));
+                Assert.Equal(new Vector2(0, 20), boxes[4].PhysicalInfo.Velocity);
+            });
+        }
+
+        [Fact]
+        public void ShapesRebuiltForANewSizeStayWhereTheyAre()
+        {
+            PolyCircle circle = new PolyCircle(new Vector2(10, 20), 5);
+            circle.Radius = 8;
+            Assert.Equal(10f, circle.CenterPoint.X, 3);
+            Assert.Equal(20f, circle.CenterPoint.Y, 3);
+            Assert.Equal(new Vector2(30, 40), new PolyCircle(Vector2.Zero, 5, new Vector2(30, 40)).Center);
+            RightTriangle triangle = new RightTriangle(10, 10, HYP_FACING.TopLeft, new Vector2(50, 60));
+            triangle.Width = 20;
+            Assert.Equal((50f, 60f, 70f), (triangle.minX(), triangle.minY(), triangle.maxX()));
         }
 
         [Fact]

@@ -301,6 +301,14 @@ namespace Pongout.Tests
                     dynamic buyMusic = Music();
                     Assert.True(menuMusic.IsStopped);
                     Assert.True(buyMusic.Name == "menuMusic" && buyMusic.IsPlaying && !buyMusic.IsPaused);
+
+                    // Played again while it plays, and after it was turned off, the music plays on;
+                    // a bank added again under its name replaces the old one.
+                    SoundEngine.getEngine().playBackgroundMusic();
+                    SoundEngine.getEngine().turnOff();
+                    SoundEngine.getEngine().playBackgroundMusic();
+                    Assert.True(Music().Name == "menuMusic" && Music().IsPlaying);
+                    SoundEngine.getEngine().addSoundBank("SoundFx", effects);
                 }
                 finally
                 {

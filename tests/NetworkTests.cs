@@ -65,7 +65,7 @@ namespace Pongout.Tests
         }
 
         [Fact]
-        public void FindSessionReportsThatNoSessionWasFound()
+        public void FindSessionReportsThatNoSessionWasFoundAndQuickMatchTakesItsDefaults()
         {
             Online(game =>
             {
@@ -74,7 +74,13 @@ namespace Pongout.Tests
                 Press(Keys.Down, Keys.Down, Keys.Enter);        // Find Session
                 GameThread.Frames(2);
                 Assert.Equal("No sessions found", Message(GameThread.Top));
-                Press(Keys.Enter, Keys.Escape);
+                Press(Keys.Enter);
+
+                NetworkManager.Instance.NumberOfLevels = 0;
+                Press(Keys.Up, Keys.Up, Keys.Enter);            // QuickMatch: none found either
+                Until<CreateOrFindSessionScreen>();
+                Assert.Equal(3, NetworkManager.Instance.NumberOfLevels);
+                Press(Keys.Escape);
                 Until<MainMenuScreen>();
             });
         }
@@ -106,8 +112,18 @@ namespace Pongout.Tests
                 pad.Press(Buttons.A);
                 pad.Press(Buttons.A);                           // the host asks to start anyway
                 Assert.IsType<MessageBoxScreen>(GameThread.Top);
+                // The settings go out with the start, as the other gamer reads its packets.
+                LocalNetworkGamer other = session.LocalGamers[1];
+                PacketReader reader = new PacketReader();
+                NetworkGamer from;
+                while (other.IsDataAvailable)
+                    other.ReceiveData(reader, out from);
                 Press(Keys.Enter);
                 Assert.Equal(NetworkSessionState.Playing, session.SessionState);
+                List<NetworkMessageType> sent = new List<NetworkMessageType>();
+                while (other.IsDataAvailable && other.ReceiveData(reader, out from) > 0)
+                    sent.Add((NetworkMessageType)reader.ReadInt16());
+                Assert.Contains(NetworkMessageType.GameSettings, sent);
                 Until<GameplayScreen>();
             });
         }
@@ -117,7 +133,7 @@ namespace Pongout.Tests
             InputWrapper input = new InputWrapper();
             input.CurrentState = new ControllerWrapper { ButtonsPressed = (ControllerButtons)1, LeftJoy = new Vector2(0.5f, -1) };
             yield return new object[] { new BoolNetworkMessage(NetworkMessageName.ReadyToStart, true) };
-            yield return new object[] { new TextListNetworkMessage(NetworkMessageName.MapNameList) { MessageList = { "X-Out", "Arrows" } } };
+            yield return new object[] { new TextListNetworkMessage(NetworkMessageName.MapNameList) { MessageList = { "X-Out", new string('a', 130), "Arrows" } } };
             yield return new object[] { new ByteListNetworkMessage(NetworkMessageName.PlayerOrder) { ByteList = { 1, 0 } } };
             yield return new object[] { new InputWrapperMessage(input) };
             yield return new object[] { new TimeMessage(NetworkMessageName.Start) { Value = TimeSpan.FromSeconds(3) } };
@@ -137,6 +153,19 @@ namespace Pongout.Tests
                 Assert.Equal(sent.MessageName, received.MessageName);
                 Assert.Same(NetworkManager.Instance.LocalGamer, received.Owner);
                 Assert.Equal(Body(sent), Body(received));
+            });
+        }
+
+        [Fact]
+        public void AMessageForSeveralGamersReachesEachOfThemWhole()
+        {
+            Online(game =>
+            {
+                NetworkSession session = Session(2);
+                BoolNetworkMessage sent = new BoolNetworkMessage(NetworkMessageName.ReadyToStart, true);
+                sent.ToList = new List<NetworkGamer> { session.AllGamers[1], session.AllGamers[0] };
+                NetworkMessage received = RoundTrip(sent);
+                Assert.True(((BoolNetworkMessage)received).Value);
             });
         }
 

@@ -9,7 +9,7 @@ namespace Microsoft.Xna.Framework.Media
     /// <summary>
     /// Plays a video: Playing for the video's duration after Play, then Stopped.
     /// </summary>
-    public class VideoPlayer
+    public class VideoPlayer : IDisposable
     {
         #region Fields
 
@@ -51,6 +51,16 @@ namespace Microsoft.Xna.Framework.Media
         public Texture2D GetTexture()
         {
             return frame;
+        }
+
+        /// <summary>
+        /// Stops playing and releases the frame.
+        /// </summary>
+        public void Dispose()
+        {
+            video = null;
+            if (frame != null)
+                frame.Dispose();
         }
     }
 }

@@ -676,9 +676,8 @@ namespace Pongout.AI
 
         public void ReleaseCommand(PaddlePower sender)
         {
-            // The object is not null-checked here. A current command with no object (a ball
-            // release) reaches Equals on a null reference.
-            if (sender != null && m_CurrentCommand != null && m_CurrentCommand.Object.Equals(sender))
+            // A current command with no object (a ball release) is kept.
+            if (sender != null && m_CurrentCommand != null && m_CurrentCommand.Object != null && m_CurrentCommand.Object.Equals(sender))
                 m_CurrentCommand = null;
         }
 
@@ -922,18 +921,18 @@ namespace Pongout.AI
             }
             else
             {
-                float sideOfMiss = m_Random.Next();
+                float sideOfMiss = (float)m_Random.NextDouble();
                 if (sideOfMiss <= 0.5)
                 {
                     switch (m_Side)
                     {
                         case PlayerSide.Bottom:
                         case PlayerSide.Top:
-                            m_Random.Next(m_ProtectedArea.Left, (int)lowLimit.X);
+                            startPos.X = m_Random.Next(m_ProtectedArea.Left, (int)lowLimit.X);
                             break;
                         case PlayerSide.Left:
                         case PlayerSide.Right:
-                            m_Random.Next(m_ProtectedArea.Top, (int)lowLimit.Y);
+                            startPos.Y = m_Random.Next(m_ProtectedArea.Top, (int)lowLimit.Y);
                             break;
                     }
                 }
@@ -943,16 +942,16 @@ namespace Pongout.AI
                     {
                         case PlayerSide.Bottom:
                         case PlayerSide.Top:
-                            m_Random.Next((int)highLimit.X, m_ProtectedArea.Right);
+                            startPos.X = m_Random.Next((int)highLimit.X, m_ProtectedArea.Right);
                             break;
                         case PlayerSide.Left:
                         case PlayerSide.Right:
-                            m_Random.Next((int)highLimit.Y, m_ProtectedArea.Bottom);
+                            startPos.Y = m_Random.Next((int)highLimit.Y, m_ProtectedArea.Bottom);
                             break;
                     }
                 }
-                // On a miss, the random side picks are discarded and the paddle stays where it is.
-                return Paddle.Center;
+                // On a miss, the paddle aims at a random point beside the window, on a random side.
+                return startPos;
             }
         }
 

@@ -52,6 +52,7 @@ namespace Pongout.AI
             Triangle tri = collision.Object1 as Triangle;
             Triangle tri2 = collision.Object2 as Triangle;
 
+            Circle circle = collision.Object1 as Circle;
             Circle circle2 = collision.Object2 as Circle;
 
             Paddle paddle = collision.Object1 as Paddle;
@@ -64,6 +65,7 @@ namespace Pongout.AI
             PaddlePowerBlock pBlock2 = collision.Object2 as PaddlePowerBlock;
 
             Brick brick = collision.Object1 as Brick;
+            LifeBar bar1 = collision.Object1 as LifeBar;
             LifeBar bar = collision.Object2 as LifeBar;
 
             Obstacle obs = collision.Object1 as Obstacle;
@@ -125,7 +127,7 @@ namespace Pongout.AI
                     return;
                 }
                 // ball square, tri, circle
-                if(sq != null || tri != null || circle2 != null)
+                if(sq != null || tri != null || circle != null)
                 {
                     handleCollision(ball2, brick , collision, time);
                     return;
@@ -146,9 +148,9 @@ namespace Pongout.AI
                     handleCollision(ball2, pBlock, collision, time);
                     return;
                 }
-                if (bar != null)
+                if (bar1 != null)
                 {
-                    handleCollision(ball, bar, collision);
+                    handleCollision(ball2, bar1, collision);
                     return;
                 }
                 if (obs != null)
@@ -330,6 +332,8 @@ namespace Pongout.AI
                 if (Player.allMultipliers.ElementAt(i).checkToKill(time))
                 {
                     Player.allMultipliers.RemoveAt(i);
+                    // The next multiplier has moved into slot i, so i is stepped back.
+                    i--;
                 }
             }
         }
@@ -870,6 +874,12 @@ namespace Pongout.AI
             {
                 applyRandomAngle(ball);
 
+                // As for plain bricks, the host broadcasts the ball's new angle.
+                if (NetworkManager.Instance.IsNetworked && NetworkManager.Instance.LocalGamer.IsHost)
+                {
+                    ball.BroadcastInfo();
+                }
+
                 // play the cue
                 SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("invunerableHit");
             }
@@ -880,6 +890,8 @@ namespace Pongout.AI
                 if (Player.allMultipliers.ElementAt(i).checkToKill(time))
                 {
                     Player.allMultipliers.RemoveAt(i);
+                    // The next multiplier has moved into slot i, so i is stepped back.
+                    i--;
                 }
             }
         }

@@ -122,7 +122,8 @@ namespace Pongout.Networking
                 msg.WritePacket(_Writer);
                 
                 // A null ToList sends to every gamer; otherwise the same packet goes separately to
-                // each listed gamer.
+                // each listed gamer. SendData empties the writer, so the packet is written again
+                // for each gamer after the first.
                 if (msg.ToList == null) // then send to everyone
                 {
                     LocalGamer.SendData(_Writer, msg.SendOptions); // send it out to everyone 
@@ -134,6 +135,12 @@ namespace Pongout.Networking
 
                     foreach (NetworkGamer gamer in msg.ToList)
                     {
+                        if (_Writer.BaseStream.Length == 0)
+                        {
+                            _Writer.Write((short)msg.MessageType);
+                            _Writer.Write((short)msg.MessageName);
+                            msg.WritePacket(_Writer);
+                        }
                         LocalGamer.SendData(_Writer, msg.SendOptions, gamer);
                         gamers += gamer.Gamertag + ", ";
                     } //foreach gamer

@@ -48,15 +48,13 @@ namespace Pongout.Networking
             for (int i = 0; i < numItems; i++)
             {
                 int len = reader.ReadInt32();
-                // Skips one char after the length, matching the writer's own string write, before
-                // reading len chars.
-                reader.ReadChar();
-                // Each length is checked against the bytes still unread before any chars are read.
+                // Each length is checked against the bytes still unread before the string is read.
                 if (len < 0 || len > reader.Length - reader.Position)
                 {
                     throw new EndOfStreamException();
                 }
-                string msg = new string( reader.ReadChars(len) );
+                // Read as the writer's own string write wrote it, with its length prefix.
+                string msg = reader.ReadString();
                 _Value.Add(msg);
             }
         }

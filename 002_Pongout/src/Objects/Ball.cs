@@ -111,7 +111,7 @@ namespace Pongout.Objects
             if (owner != null)
             {
                 // In the owner's slow motion a moving ball covers half the distance; a ball at
-                // rest still takes the full move so placement calls stay exact.
+                // rest still takes the full move, and moveTo places a moving one exactly.
                 if (owner.isSlowMo)
                 {
                     if (PhysicalInfo.Velocity.Length() > 0)
@@ -132,6 +132,15 @@ namespace Pongout.Objects
             {
                 base.moveBy(val);
             }
+        }
+
+        /// <summary>
+        /// Places the ball exactly, regardless of paddle power
+        /// </summary>
+        /// <param name="val"></param>
+        public override void moveTo(Vector2 val)
+        {
+            base.moveBy(val - position);
         }
 
         public override void update(GameTime time)

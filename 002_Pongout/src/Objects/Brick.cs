@@ -208,7 +208,7 @@ namespace Pongout.Objects
             // The new polygon is built at the origin. The object is shifted there first and back
             // by pos afterwards, so both end up at pos.
             this.moveBy(pos * -1);
-            base.poly = new Physics.RightTriangle(base.Width + 1, base.Height + 1, this.facing);
+            base.poly = new Physics.RightTriangle(base.Width, base.Height, this.facing);
             this.moveBy(pos);
         }
 

@@ -113,8 +113,7 @@ namespace Pongout.Objects
         /// <param name="cam">The camera to use to offset the drawing</param>
         public override void draw(SpriteBatch sBatch, Camera cam)
         {
-            // The camera is not used, so this draws at the same place as the overload without it.
-            sBatch.Draw(_Images[_CurrentFrame], position, Color.White);
+            sBatch.Draw(_Images[_CurrentFrame], position - cam.WorldPosition + cam.ScreenPosition, Color.White);
         }
         #endregion
         public override void HandleNetworkMessage(NetworkMessage msg)

@@ -266,7 +266,7 @@ namespace Pongout.Objects
                     c2Pos = position;
                     c2Pos.X += (cannon1.Width + barWidth) - 4; //The -4 makes the cannons not line up perfectly  //default -4
                     barPos = position;
-                    barPos.X += cannon1.Height - 2; //keeping the bar from covering the end of the cannon1 hole  //default -2
+                    barPos.X += cannon1.Width - 2; //keeping the bar from covering the end of the cannon1 hole  //default -2
                     barPos.Y += -5; //moving them a little closer  //default -5
                     break;
                 default:

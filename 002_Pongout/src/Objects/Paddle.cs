@@ -513,8 +513,9 @@ namespace Pongout.Objects
 		/// </summary>
 		private void releaseBall()
 		{
-	        // With an empty queue nothing is fired and canRelease is left as is.
-	        if (owner.Dead || (mySpawns.Count <= 0 && !holdingBall))
+	        // With an empty queue, or a ball not yet placed in the net, nothing is fired and
+	        // canRelease is left as is.
+	        if (owner.Dead || mySpawns.Count <= 0 || !holdingBall)
 	        {
 	            return;
 	        }
@@ -686,7 +687,7 @@ namespace Pongout.Objects
                 {
                     val.Y = 515f - poly.maxY();
                 }
-                if (poly.minY() + val.X < 62f)
+                if (poly.minY() + val.Y < 62f)
                 {
                     val.Y = 62f - poly.minY();
                 }

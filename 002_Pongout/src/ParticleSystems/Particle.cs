@@ -73,7 +73,7 @@ namespace Pongout.ParticleSystems
         set { color = value; }
     }
 
-    private Random rnd = new Random();
+    private static Random rnd = new Random();
 
     public void Initialize(Vector2 position, Vector2 velocity, Vector2 acceleration, float lifetime, float scale, float rotationSpeed)
     { 

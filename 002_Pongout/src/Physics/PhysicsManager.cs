@@ -185,9 +185,6 @@ namespace Pongout.Physics
             {
             }
 
-            //clear the lists
-            clearLists();
-
             //reset accelerations in here since gravity will be applied after every collision.
             foreach (BaseObject obj in importantObjects)
             {
@@ -199,6 +196,9 @@ namespace Pongout.Physics
             {
                 obj.PhysicalInfo.Acceleration = Vector2.Zero;
             }
+
+            //clear the lists, once the accelerations of their objects are reset
+            clearLists();
         }
 
         /// <summary>
@@ -314,10 +314,10 @@ namespace Pongout.Physics
                 //move objects based on a framepercent if a collision was made
                 if (framePercent != 0)
                 {
-                    // Once part of the frame has passed, the collision time is scaled by
-                    // framePercent; for example framePercent 0.4 and hit time 0.5 move everything
-                    // by 0.2 of the frame.
-                    frameToMove = framePercent * res.intersectionTime;
+                    // Once part of the frame has passed, the collision time is a fraction of the
+                    // time remaining; for example framePercent 0.4 and hit time 0.5 move everything
+                    // by 0.3 of the frame.
+                    frameToMove = timeRemaining * res.intersectionTime;
                 }
                 else
                 {

@@ -68,22 +68,17 @@ namespace Pongout.Physics
 					center = cent;
 					radius = rad;
 					setUpPoints();
-					// The circle starts built around cent and is then shifted by pos.
+					// The circle starts built around cent and is then shifted by pos, with its center.
 					moveBy(pos);
+					center += pos;
 				}
         /// <summary>
         /// Moves the circle points to the correct spot in the game world
         /// </summary>
         protected void setUpPoints()
         {
-            Vector2 oldCenter;
-            // On the first build there are no points yet, so no offset is applied.
-            if (Points.Count > 0)
-                oldCenter = center;
-            else
-                oldCenter = new Vector2(0, 0);
             Points.Clear();
-            // Even steps around the circle. With the default of 10 sides each step is 36 degrees.
+            // Even steps around center. With the default of 10 sides each step is 36 degrees.
             float step = (((float)Math.PI*2) / (float)sides);
             float theta = 0;
             for (int i = 0; i < sides; i++)
@@ -95,9 +90,6 @@ namespace Pongout.Physics
                 addPoint(tHolder);
                 theta += step;
             }
-            // The points are already placed around center, and moving them by center again offsets
-            // them twice once points exist.
-            moveBy(oldCenter);
         }
     }
 }

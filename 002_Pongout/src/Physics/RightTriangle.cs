@@ -85,12 +85,12 @@ namespace Pongout.Physics {
         /// the bounding points must be CCW
         /// </summary>
         protected void setUpPoints() {
-            // Points[0] is captured as the offset to reapply after the points are rebuilt around
-            // the origin, so resizing keeps the shape in place.
+            // The box's top-left corner is captured as the offset to reapply after the points are
+            // rebuilt around the origin, so resizing keeps the shape in place.
             Vector2 start;
             // if already made keep position
             if (Points.Count > 0) {
-                start = new Vector2(Points[0].X, Points[0].Y);
+                start = new Vector2(minX(), minY());
             }
             else {
                 start = new Vector2(0.0f);

@@ -74,8 +74,7 @@ namespace  Pongout.Screens
             try
             {
                 // ControllingPlayer.Value throws if no controlling player is set; the catch below
-                // swallows that along with any find failure, so QuickMatch then does nothing
-                // visible.
+                // shows that, or any find failure, on an error screen.
                 IEnumerable<SignedInGamer> gamers = NetworkSessionComponent.ChooseGamers(sessionType, ControllingPlayer.Value);
 
                 // Start the asynchronous operation.
@@ -84,12 +83,17 @@ namespace  Pongout.Screens
                 // Create the busy screen.
                 NetworkBusyScreen busyScreen = new NetworkBusyScreen(networkSession);
 
-                // The busy screen is never added to the ScreenManager here, unlike in
-                // FindSessionsMenuEntrySelected.
                 busyScreen.OperationCompleted += QuickMatchFound;
+
+                ScreenManager.AddScreen(busyScreen, ControllingPlayer);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                NetworkErrorScreen networkErrorScreen;
+
+                networkErrorScreen = new NetworkErrorScreen(exc);
+
+                ScreenManager.AddScreen(networkErrorScreen, ControllingPlayer);
             }
         }
 
@@ -107,6 +111,9 @@ namespace  Pongout.Screens
                 // if no sessions: set up a new 1v1
                 if (availableSessions.Count == 0)
                 {
+                    // Nothing else takes an empty result, so it is disposed here.
+                    availableSessions.Dispose();
+
                     // These settings live only in this local and are not stored anywhere.
                     Util.GameSettings gameSettings = new Util.GameSettings();
                     gameSettings.NumberOfPlayers = 2;
@@ -117,8 +124,9 @@ namespace  Pongout.Screens
                 // if there is any, create the join screen for them
                 else
                 {
-                    // The join screen is built but not added to the ScreenManager.
                     JoinSessionScreen joinSessionScreen = new JoinSessionScreen(availableSessions);
+
+                    ScreenManager.AddScreen(joinSessionScreen, ControllingPlayer);
                 }
 
 

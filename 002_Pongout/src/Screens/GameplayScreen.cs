@@ -324,10 +324,10 @@ namespace Pongout.Screens
                     var m = (IntMessage)msg;
 
                     timeLeft = m.Value;
-                    // The client copies the host's seconds. It also pulls the millisecond count
-                    // back by the round-trip time, so the next tick comes later and the delay is
-                    // made up. With a 90 ms round trip and msCount at 500, msCount becomes 410.
-                    msCount -= m.Owner.RoundtripTime.Milliseconds;
+                    // The client copies the host's seconds. It also pushes the millisecond count
+                    // on by the round-trip time, so the next tick comes sooner and the delay is
+                    // made up. With a 90 ms round trip and msCount at 500, msCount becomes 590.
+                    msCount += m.Owner.RoundtripTime.Milliseconds;
                     NetworkManager.Instance.RemoveFromInboxMessage(msg);
                 }
             }

@@ -88,13 +88,13 @@ namespace Pongout.Screens
 
             
                 // An active component takes all input for the frame. Returning here also skips the
-                // cancel check below.
-                if (selectedComp.IsActive && selectedComp != null)
+                // cancel check below. With no component selected only cancel is checked.
+                if (selectedComp != null && selectedComp.IsActive)
                 {
                     selectedComp.handleInput(input, ControllingPlayer);
                     return;
                 }
-                else
+                else if (selectedComp != null)
                 {
                     checkMenuMovement(input);
                     PlayerIndex playerIndex;

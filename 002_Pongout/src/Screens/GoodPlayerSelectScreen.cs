@@ -453,10 +453,6 @@ namespace Pongout.Screens
                     {
                         this.unUsedControllers.RemoveAt(i);
                         --i;
-
-                        if (i < 0)
-                            i = 0;
-                        
                     }
                 }
             }
@@ -470,6 +466,8 @@ namespace Pongout.Screens
                     if (this.playerJoin(unused))
                     {
                         this.unUsedControllers.Remove(unused);
+                        if (this.selectedComp != null)
+                            this.selectedComp.IsSelected = false;
                         this.selectedComp = null;
                     }
                 }
@@ -683,6 +681,7 @@ namespace Pongout.Screens
             }
             else if (!this.selectedComp.IsEnabled)
             {
+                this.selectedComp.IsSelected = false;
                 this.selectedComp = null;
             }
         }

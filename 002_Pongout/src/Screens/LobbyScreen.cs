@@ -482,9 +482,11 @@ namespace Pongout.Screens
         void ConfirmStartGameMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
         {
             // The session may have started while the box was open, so StartGame is called only
-            // from Lobby.
+            // from Lobby. As in Update, the settings are flushed first for the guests.
             if (networkSession.SessionState == NetworkSessionState.Lobby)
             {
+                NetworkManager.Instance.AddToSendList(new GameSettingsMessage(m_GameSettings));
+                NetworkManager.Instance.Update(null);
                 networkSession.StartGame();
             }
         }

@@ -65,6 +65,7 @@ namespace Pongout.Screens
         public override void UnloadContent()
         {
             content.Unload();
+            videoPlayer.Dispose();
         }
 
         #endregion
@@ -123,9 +124,9 @@ namespace Pongout.Screens
             // with default blending.
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
 
-            if (played)
+            if (played && videoPlayer.State != MediaState.Stopped)
             {
-                // The texture is read only after Play has been called.
+                // The texture is read only while the video plays; a stopped player has none.
                 spriteBatch.Draw(videoPlayer.GetTexture(), Vector2.Zero, Color.White);
             }
 

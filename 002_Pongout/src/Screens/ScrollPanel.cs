@@ -183,14 +183,14 @@ namespace Pongout.Screens
         /// </summary>
         private void adjsutScroll()
         {
-            // An index on the first page shows from the top. Otherwise top is set near the end and
-            // pulled up to index if that is higher. With Count 20, fit 5 and index 12, top goes to
-            // 14 and then to 12.
+            // An index on the first page shows from the top. Otherwise top is set to the last page
+            // and pulled up to index if that is higher. With Count 20, fit 5 and index 12, top goes
+            // to 15 and then to 12.
             if (index < this.howManyFit)
                 top = 0;
             else
             {
-                top = this.list.Count - this.howManyFit - 1;
+                top = this.list.Count - this.howManyFit;
 
                 if (index < top)
                     top = index;
@@ -380,7 +380,7 @@ namespace Pongout.Screens
                 if (state.IsMenuSelect(controllingPlayer, out playerIndex))
                 {
                     if (SelectionMade != null)
-                        SelectionMade(this, new PlayerIndexEventArgs((PlayerIndex)controllingPlayer));
+                        SelectionMade(this, new PlayerIndexEventArgs(playerIndex));
                 }
             }
         }
@@ -392,13 +392,13 @@ namespace Pongout.Screens
         private void ScrollDownOne(PlayerIndex? controllingPlayer)
         {
             // Stops at the last item; no sound or event plays at the end. top is still re-checked
-            // below.
+            // below. With any player allowed, the change is reported as player One's.
             if (index < this.list.Count - 1)
             {
                 index++;
                 SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("selectChange");
                 if (SelectionChanged != null)
-                    SelectionChanged(this, new PlayerIndexEventArgs((PlayerIndex)controllingPlayer));
+                    SelectionChanged(this, new PlayerIndexEventArgs(controllingPlayer ?? PlayerIndex.One));
             }
             // Moves top down until index is within top to top + howManyFit - 1.
             while (index >= top + this.howManyFit)
@@ -417,7 +417,7 @@ namespace Pongout.Screens
                 index--;
                 SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("selectChange");
                 if (SelectionChanged != null)
-                    SelectionChanged(this, new PlayerIndexEventArgs((PlayerIndex)controllingPlayer));
+                    SelectionChanged(this, new PlayerIndexEventArgs(controllingPlayer ?? PlayerIndex.One));
             }
             // Moves top up until index is visible again.
             while (index < top)

@@ -85,6 +85,7 @@ namespace Pongout.Sound
 		{
 			// Dictionary.Add throws ArgumentException if the name is already present, so remove
 			// the old bank first.
+			soundBanks.Remove(name);
 			soundBanks.Add(name, bank);
         }
 
@@ -192,13 +193,16 @@ namespace Pongout.Sound
 		{
 			if (backgroundMusic != null)
 			{
-				// A paused cue is resumed. Anything else is started with Play.
+				// A paused cue is resumed and a playing one left alone. A cue plays only once, so a
+				// stopped one is fetched again from the music bank before it is played.
 				if (backgroundMusic.IsPaused)
 				{
 					backgroundMusic.Resume();
 				}
-				else
+				else if (!backgroundMusic.IsPlaying)
 				{
+					if (backgroundMusic.IsStopped)
+						backgroundMusic = getSoundBank("Music").GetCue(backgroundMusic.Name);
 					backgroundMusic.Play();
 				}
 			}

@@ -43,9 +43,8 @@ namespace Pongout.Util
                 // inflate the reading; for example 62 frames over 1.05 s gives about 59 fps.
                 this.fps = this.framecount / this.timeSinceLastUpdate;
                 this.framecount = 0;
-                // Only the interval is subtracted so the overshoot carries into the next reading
-                // instead of being lost.
-                this.timeSinceLastUpdate -= this.updateInterval;
+                // The whole time is used up, since all its frames are counted in this reading.
+                this.timeSinceLastUpdate = 0;
 
                 if (Updated != null)
                 {
@@ -687,7 +686,7 @@ namespace Pongout {
         /// <summary>
         /// Adds a kill for myPlayer
         /// </summary>
-        /// <param name="player">the player who hit the ball and killed myplayer</param>
+        /// <param name="player">the player whom myplayer's ball got past</param>
         public void addKill(PlayerIndex player) {
             kills[(int)player]++;
         }

@@ -76,8 +76,9 @@ namespace Pongout.Util
 			int distance = Math.Max( Vector2.Distance( vector1, vector2 ).ToIntRounded(), 1 );
 			Vector2 v = vector2 - vector1;
 			Vector2 n = new Vector2( -v.Y, v.X );
-			// Normalize on a zero vector gives NaN, which the length floor above does not prevent.
-			n.Normalize();
+			// Normalize on a zero vector gives NaN, so a zero-length edge keeps a zero normal.
+			if ( n != Vector2.Zero )
+				n.Normalize();
 			float angle = (float)Math.Atan2( vector2.Y - vector1.Y, vector2.X - vector1.X );
 			// Shifts the start back by half the width along the normal to centre the line's
 			// thickness on the edge.

@@ -46,8 +46,8 @@ namespace Pongout.Util
 
         /// <summary>
         /// When AllowMultipleSameName is false, a path already in the table returns its existing id
-        /// and texture, matched by exact string equality. Otherwise a new entry is always made,
-        /// even if loading fails.
+        /// and texture, matched by exact string equality. Otherwise a new entry is always made. A
+        /// path that can be loaded neither as content nor as a file throws and makes no entry.
         /// </summary>
         public Texture2D LoadTexture(string sPath, out int iTexture)
         {
@@ -71,7 +71,7 @@ namespace Pongout.Util
             curEntry = new StringTableEntry();
 
             //Create a new texture with the content manager
-            //If loading fails the entry keeps no texture
+            //If that fails the file itself is loaded
             Texture2D newTexture;
             try
             {
@@ -82,7 +82,7 @@ namespace Pongout.Util
             {
                 try
                 {
-                    newTexture = null;
+                    newTexture = Texture2D.FromFile(m_GraphicsDevice, sPath);
                 }
                 catch (Exception e2)
                 {
@@ -173,7 +173,7 @@ namespace Pongout.Util
             foreach (KeyValuePair<int, StringTableEntry> pair in m_Entries)
             {
                 StringTableEntry curEntry = pair.Value;
-                if (curEntry.Texture.Equals(texture2D))
+                if (curEntry.Texture == texture2D)
                 {
                     return pair.Key;
                 }

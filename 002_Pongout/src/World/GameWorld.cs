@@ -287,26 +287,26 @@ namespace Pongout.World
 
                 if (!(isInWorld(pad)))
                 {
-                    // A paddle that is fully outside the arena is shifted by an offset. For
-                    // example, with a width of 800 and X = -10, newX = 400 + 10 = 410, which moves
-                    // it to X = 400.
+                    // A paddle that is fully outside the arena is shifted back by an offset on each
+                    // axis it is out on. For example, with a width of 800 and X = -10, newX = 400 +
+                    // 10 = 410, which moves it to X = 400; X = 810 gives newX = -410.
                     float newX = 0;
                     float newY = 0;
                     if (pad.Position.X <= 0)
                     {
                         newX = width / 2 - pad.Position.X;
                     }
-                    else
+                    else if (pad.Position.X >= width)
                     {
-                        newX = pad.Position.X - width / 2;
+                        newX = width / 2 - pad.Position.X;
                     }
                     if (pad.Position.Y <= 0)
                     {
                         newY = height / 2 - pad.Position.Y;
                     }
-                    else
+                    else if (pad.Position.Y >= height)
                     {
-                        newY = pad.Position.Y - height / 2;
+                        newY = height / 2 - pad.Position.Y;
                     }
 
                     pad.moveBy(new Vector2(newX, newY));
@@ -607,7 +607,7 @@ namespace Pongout.World
             }
             else
             {
-                farPad.Owner.addKill(farPad.Owner.myPlayer);
+                farPad.Owner.addKill(closePad.Owner.myPlayer);
                 farPad.Owner.addToScore(Player.BALL_PAST_OTHER);
                 closePad.Owner.addToScore(Player.OTHER_BALL_PAST_ME);
                 // A straight ball is one that had no collision and no spin. It is counted against

@@ -37,7 +37,14 @@ namespace Pongout.World
             get
             { return myContent; }
             set
-            { myContent = value; }
+            {
+                myContent = value;
+                // The catalogue's levels are kept for the lookup by player count.
+                foreach (string name in myContent.LevelNames)
+                {
+                    levels.Add(GetLevel(name));
+                }
+            }
         }
 
         private LevelManager()
@@ -60,7 +67,7 @@ namespace Pongout.World
 
             foreach (Level l in levels)
             {
-                if (l.Modes == players)
+                if ((l.Modes & players) == players)
                 {
                     namelist.Add(l.Name);
                 }

@@ -144,12 +144,12 @@ namespace Pongout.Objects.Obstacles
                 for (int j = 0; j < OutWormHole.goodFireDirectionsList.Count; j++)
                     if (Objs.ElementAt(i).Position.Equals(OutWormHole.goodFireDirectionsList.ElementAt(j).objPos))
                         OutWormHole.goodFireDirectionsList.RemoveAt(j);
-            // When every direction is blocked, the list is refilled and the release is tried again
-            // with a new random exit.
+            // When every direction is blocked, the list is refilled and the ball leaves in any
+            // of the eight directions.
             if (OutWormHole.goodFireDirectionsList.Count == 0)
             {
                 fillPossibleDirections(OutWormHole);
-                releaseBall(tBall);
+                fire(OutWormHole.goodFireDirectionsList[randNum.Next(0, OutWormHole.goodFireDirectionsList.Count)], tBall, OutWormHole);
             }
             else
             {
