@@ -260,7 +260,7 @@ namespace PongoutData
             // For example mode1 = PointBaddle | TwoPlayer (0x11) and mode2 = TwoPlayer (0x10) give
             // 0x11 & 0x10 = 0x10, which equals mode2, so the result is true. If mode2 is None the
             // result is always true.
-            if (((int)(mode1 & mode2)).Equals((int)mode2))
+            if ((mode1 & mode2).Equals(mode2))
                 return true;
 
             return false;

@@ -18,7 +18,7 @@ namespace PongoutData
         /// Holds a Game_Mode flag set, so one level can allow several modes and player counts at
         /// once.
         /// </summary>
-        private Game_Mode m_LevelType;
+        private Game_Mode m_Modes;
 
         /// <summary>
         /// The name of the level
@@ -43,8 +43,8 @@ namespace PongoutData
         /// </summary>
         public Game_Mode Modes
         {
-            get { return m_LevelType; }
-            set { m_LevelType = value; }
+            get { return m_Modes; }
+            set { m_Modes = value; }
         }
     }
 }
