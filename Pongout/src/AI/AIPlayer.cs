@@ -105,8 +105,7 @@ namespace Pongout.AI
 
         private static void ExtractWorld()
         {
-            GameWorld g = Pongout.Instance.GameWorld;
-            m_GameWorld = g;
+            m_GameWorld = Pongout.Instance.GameWorld;
         }
 
         public bool IsWaiting
