@@ -128,8 +128,7 @@ namespace Pongout
 
             PaddlePower.IconSheet = Content.Load<SpriteSheetRuntime.SpriteSheet>("PaddlePowers\\Icons");
 
-            LevelManagerContent lmc = Content.Load<LevelManagerContent>(@"XmlLevels\manifest");
-            LevelManager.Instance.ContentFile = lmc;
+            LevelManager.Instance.ContentFile = Content.Load<LevelManagerContent>(@"XmlLevels\manifest");
         }
 
         protected override void UnloadContent()
