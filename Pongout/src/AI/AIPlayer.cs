@@ -1137,15 +1137,15 @@ namespace Pongout.AI
         {
             if (!closestPP.HasValue)
                 return 0;
-            PaddlePower nextBall = closestPP.Value.Value;
-            float ballTimeToPos = Vector2.Distance(nextBall.Position, targetPosition);
-            ballTimeToPos /= nextBall.PhysicalInfo.Velocity.Length();
+            PaddlePower nextPower = closestPP.Value.Value;
+            float powerTimeToPos = Vector2.Distance(nextPower.Position, targetPosition);
+            powerTimeToPos /= nextPower.PhysicalInfo.Velocity.Length();
 
 
             float myTimeToPos = Vector2.Distance(Paddle.Position, targetPosition);
             myTimeToPos /= command.MovementRate * Paddle.MAX_PADDLE_SPEED;
 
-            float time = ballTimeToPos - myTimeToPos;
+            float time = powerTimeToPos - myTimeToPos;
             if (time <= 0)
                 return 0;
             return time;
@@ -1208,14 +1208,14 @@ namespace Pongout.AI
             float closestDistance = float.MaxValue;
             float distance;
             Vector2 paddleCenter = Paddle.Center;
-            foreach (KeyValuePair<IntersectionTime, PaddlePower> ballTime in m_AffectedPaddlePowers)
+            foreach (KeyValuePair<IntersectionTime, PaddlePower> powerTime in m_AffectedPaddlePowers)
             {
-                distance = Vector2.Distance(paddleCenter, ballTime.Key.Position);
+                distance = Vector2.Distance(paddleCenter, powerTime.Key.Position);
                 if (distance < closestDistance)
                 {
-                    if (!ballTime.Value.Position.Intersects(m_ProtectedArea))
+                    if (!powerTime.Value.Position.Intersects(m_ProtectedArea))
                     {
-                        closestPP = ballTime;
+                        closestPP = powerTime;
                         closestDistance = distance;
                     }
                 }
