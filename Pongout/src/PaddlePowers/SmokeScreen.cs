@@ -114,21 +114,21 @@ namespace Pongout.PaddlePowers
         {
             // The screen centre is the default, and only the axis across the paddle is overwritten
             // below.
-            center = new Vector2((float)World.Width, (float)World.Height) / 2;
+            center = new Vector2(World.Width, World.Height) / 2;
             stepDirAndDist = new Vector2();
             if (p.myPlayer == PlayerIndex.One)
             {
                 stepDirAndDist.X = 0;
                 // Puffs step along the paddle's axis; an eighth of the height per step, e.g. 90 on
                 // a 720-high world.
-                stepDirAndDist.Y = (float)World.Height / 8f;
+                stepDirAndDist.Y = World.Height / 8f;
 
                 center.X = p.Paddle.X + p.Paddle.Width + 10f;
             }
             else if (p.myPlayer == PlayerIndex.Two)
             {
                 stepDirAndDist.X = 0;
-                stepDirAndDist.Y = (float)World.Height / 8f;
+                stepDirAndDist.Y = World.Height / 8f;
 
                 center.X = p.Paddle.X - 10f;
             }
@@ -137,14 +137,14 @@ namespace Pongout.PaddlePowers
                 stepDirAndDist.Y = 0;
                 // This also uses Height, not Width, so horizontal paddles get the same step length
                 // as vertical ones.
-                stepDirAndDist.X = (float)World.Height / 8f;
+                stepDirAndDist.X = World.Height / 8f;
 
                 center.Y = p.Paddle.Y + p.Paddle.Height + 10f;
             }
             else if (p.myPlayer == PlayerIndex.Four)
             {
                 stepDirAndDist.Y = 0;
-                stepDirAndDist.X = (float)World.Height / 8f;
+                stepDirAndDist.X = World.Height / 8f;
 
                 center.Y = p.Paddle.Y - 10f;
             }
