@@ -7,13 +7,13 @@ namespace Pongout.ParticleSystems
 {
     public class GameOverSystem : ParticleSystem
     {
-        Random l;
+        Random rnd;
 
         public GameOverSystem(GameScreen screen, int howManyEffects)
             : base(screen, howManyEffects)
         {
             // A separate generator is kept here for this system's direction and drift values.
-            l = new Random();
+            rnd = new Random();
         }
 
         protected override void InitializeConstants()
@@ -39,7 +39,7 @@ namespace Pongout.ParticleSystems
             // An angle from 175 to 185 degrees points almost straight left, spread 5 degrees
             // either way; Y is negated so positive angles turn upward on screen.
             float angle = MathHelper.ToRadians(MathHelper.Lerp(175.0f, 185.0f,
-                (float)l.NextDouble()));
+                (float)rnd.NextDouble()));
             Vector2 dir = Vector2.Zero;
             dir.X = (float)Math.Cos((double)angle);
             dir.Y = -(float)Math.Sin((double)angle);
@@ -51,7 +51,7 @@ namespace Pongout.ParticleSystems
             base.InitializeParticle(p, where);
             // Every particle gets an extra leftward acceleration of 0.5 to 1.0, so smoke drifts
             // further left as it ages, on top of the base acceleration, which is zero here.
-            p.Acceleration.X += MathHelper.Lerp(-0.5f, -1.0f, (float)l.NextDouble());
+            p.Acceleration.X += MathHelper.Lerp(-0.5f, -1.0f, (float)rnd.NextDouble());
         }
     }
 }
