@@ -41,8 +41,8 @@ namespace Pongout.ParticleSystems
             float angle = MathHelper.ToRadians(MathHelper.Lerp(175.0f, 185.0f,
                 (float)rnd.NextDouble()));
             Vector2 dir = Vector2.Zero;
-            dir.X = (float)Math.Cos((double)angle);
-            dir.Y = -(float)Math.Sin((double)angle);
+            dir.X = (float)Math.Cos(angle);
+            dir.Y = -(float)Math.Sin(angle);
             return dir;
         }
 
