@@ -82,9 +82,9 @@ namespace Pongout.Networking.TagData
         public bool JustPressed(Buttons button)
         {
             // Reads GamePadState, while StateChanged compares ButtonsPressed.
-            GamePadState lastState = this.CurrentState.GamePadState;
+            GamePadState currentState = this.CurrentState.GamePadState;
 
-            if (lastState.IsButtonDown(button))
+            if (currentState.IsButtonDown(button))
                 return !this.PreviousState.GamePadState.IsButtonDown(button);
 
             return false;
