@@ -28,9 +28,9 @@ namespace Pongout.Physics
             objs = new List<BaseObject>();
         }
 
-        public void addObject(BaseObject index)
+        public void addObject(BaseObject obj)
         {
-            objs.Add(index);
+            objs.Add(obj);
         }
 
         public List<BaseObject> Objects
