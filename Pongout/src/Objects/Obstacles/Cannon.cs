@@ -209,7 +209,7 @@ namespace Pongout.Objects.Obstacles
             Vector2 startings = Vector2.Zero;
             fired = false;
             float velocitySpeed = 100;
-            float halfOfVelocitySpeed = 8;
+            float ballOffset = 8;
             cannonDirections tempCannonDirection=this.cannonDirection;
             // fireBackwards flips after each successful shot, so consecutive balls alternate
             // between the facing and its opposite; only the eight main directions have an opposite
@@ -252,7 +252,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X, position.Y - 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -263,7 +263,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X + 32, position.Y - 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -274,7 +274,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X + 32, position.Y);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -285,7 +285,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X + 32, position.Y + 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -296,7 +296,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X, position.Y + 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -307,7 +307,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X - 32, position.Y + 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -318,7 +318,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X - 32, position.Y);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
@@ -329,7 +329,7 @@ namespace Pongout.Objects.Obstacles
                     startings = new Vector2(position.X - 32, position.Y - 32);
                     if (okToFire(startings))
                     {
-                        tBall.moveTo(new Vector2(startings.X + halfOfVelocitySpeed, startings.Y + halfOfVelocitySpeed));
+                        tBall.moveTo(new Vector2(startings.X + ballOffset, startings.Y + ballOffset));
                         tBall.Visible = true;
                         tBall.PhysicalInfo.Still = false;
                         tBall.PhysicalInfo.Collideable = true;
