@@ -393,11 +393,7 @@ namespace Pongout.World
         {
             if (networkManager.IsNetworked)
             {
-                NetworkSession networkSession = networkManager.NetworkSession;
-
-                GamerCollection<NetworkGamer> allGamers = networkSession.AllGamers;
-
-                foreach (NetworkGamer networkGamer in allGamers)
+                foreach (NetworkGamer networkGamer in networkManager.NetworkSession.AllGamers)
                 {
                     // Players without a Gamer match no network gamer and get no wrapper.
                     if (p.Owner.Gamer != null && p.Owner.Gamer.Equals(networkGamer))
@@ -406,9 +402,7 @@ namespace Pongout.World
                         //Am I the one and only allowable input channel?
                         if (p.Owner.Gamer is LocalNetworkGamer)
                         {
-                            PlayerTag playerTag = p.Owner.Gamer.Tag as PlayerTag;
-
-                            return playerTag.InputWrapper;
+                            return (p.Owner.Gamer.Tag as PlayerTag).InputWrapper;
                         }
                         else
                         {
@@ -431,8 +425,8 @@ namespace Pongout.World
 
                                 networkManager.RemoveFromInboxMessage(inputWrapperMessage);
 
-                                PlayerTag playerTag1 = networkGamer.Tag as PlayerTag;
-                                playerTag1.InputWrapper = inputWrapperMessage.InputWrapper;
+                                PlayerTag playerTag = networkGamer.Tag as PlayerTag;
+                                playerTag.InputWrapper = inputWrapperMessage.InputWrapper;
 
                                 return inputWrapperMessage.InputWrapper;
                             }
@@ -450,11 +444,7 @@ namespace Pongout.World
             NetworkManager networkManager = NetworkManager.Instance;
             if (networkManager.IsNetworked)
             {
-                NetworkSession networkSession = networkManager.NetworkSession;
-
-                GamerCollection<NetworkGamer> allGamers = networkSession.AllGamers;
-
-                foreach (NetworkGamer networkGamer in allGamers)
+                foreach (NetworkGamer networkGamer in networkManager.NetworkSession.AllGamers)
                 {
                     LocalNetworkGamer localNetworkGamer = networkGamer as LocalNetworkGamer;
                     if (localNetworkGamer != null)
@@ -548,9 +538,8 @@ namespace Pongout.World
             //set hitbox to round-ish:
             b.Height = b.Image.Height;
             b.Width = b.Image.Width;
-            PolyCircle newPoly = new PolyCircle(
+            b.poly = new PolyCircle(
                 new Vector2(b.Height, b.Width) / 2 + b.Position, b.Height / 2);
-            b.poly = newPoly;
 
             //this code is sloppy I know
             Paddle closePad = null;
