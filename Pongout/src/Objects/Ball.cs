@@ -168,9 +168,7 @@ namespace Pongout.Objects
             if (iMsg.ItemId != this.ObjectId)
                 return;
 
-            NetworkMessageName name = iMsg.MessageName;
-
-            switch (name)
+            switch (iMsg.MessageName)
             {
                 case NetworkMessageName.BallBroadcast:
                     HandleBallBroadcast(iMsg as BallInfoMessage);

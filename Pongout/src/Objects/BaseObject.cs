@@ -50,12 +50,7 @@ namespace Pongout.Objects
             {
                 // Casting truncates toward zero. X = 2.9 gives 2 and X = -0.5 gives 0, so Bounds
                 // can sit up to a pixel off the float position.
-                int theX = (int)X;
-                int theY = (int)Y;
-                int width = (int)Width;
-                int height = (int)Height;
-
-                return new Rectangle(theX, theY, width, height);
+                return new Rectangle((int)X, (int)Y, (int)Width, (int)Height);
             }
         }
         //Allows the developer to access the Polygon specific Bounds

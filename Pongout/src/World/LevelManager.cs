@@ -146,9 +146,7 @@ namespace Pongout.World
         public Level GetLevel(string name)
         {
             // The name must match an asset under XmlLevels, or the content manager throws.
-            LevelContent v = content.Load<LevelContent>("XmlLevels\\" + name);
-
-            return new Level(v);
+            return new Level(content.Load<LevelContent>("XmlLevels\\" + name));
         }
         public Level GetLevel(int index)
         {

@@ -149,8 +149,7 @@ namespace Pongout.Objects.Obstacles
         /// </summary>
         private void setCannonTimeSpan()
         {
-            int t = randNum.Next(1, 6);
-            cannonTimeLength = new TimeSpan(0, 0, 0, t);
+            cannonTimeLength = new TimeSpan(0, 0, 0, randNum.Next(1, 6));
         }
 
         /// <summary>
