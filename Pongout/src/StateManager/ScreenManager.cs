@@ -244,8 +244,7 @@ namespace Pongout.StateManager
 			// Every screen except the background plays the menu change cue when it is added.
 			if (screen.GetType() != typeof(BackgroundScreen))
 			{
-				SoundEngine sEng = SoundEngine.getEngine();
-				sEng.getSoundBank("SoundFx").PlayCue("menuChange");
+				SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("menuChange");
 			}
             screen.ControllingPlayer = controllingPlayer;
             screen.ScreenManager = this;

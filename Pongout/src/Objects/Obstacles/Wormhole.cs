@@ -106,8 +106,7 @@ namespace Pongout.Objects.Obstacles
         /// <param name="collision">The collisionresults</param>
         public override void doActoin(Ball workingBall, GameTime time, CollisionResult collision)
         {
-            SoundEngine sEng = SoundEngine.getEngine();
-            sEng.getSoundBank("SoundFx").PlayCue("Wormhole");
+            SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("Wormhole");
             workingBall.Owner.wormHolesUsed++;
             // Freezes the ball, hides it and stops its collisions until fire brings it back.
             workingBall.PhysicalInfo.Still = true;
@@ -163,8 +162,7 @@ namespace Pongout.Objects.Obstacles
 
         void fire(goodFireDirections tDir, Ball tBall, WormHole activeHole)
         {
-            SoundEngine sEng = SoundEngine.getEngine();
-            sEng.getSoundBank("SoundFx").PlayCue("Wormhole");
+            SoundEngine.getEngine().getSoundBank("SoundFx").PlayCue("Wormhole");
             float ballvel = 100;
             // The ball is placed 13 units past the chosen spot, along the line from the hole's
             // position to that spot.
