@@ -814,8 +814,8 @@ namespace Pongout.World
 
             // Brick map cells are 32 pixels wide and start 64 pixels in. For example, a position
             // of (96, 128) maps to cell x = (96 - 64) / 32 = 1 and y = (128 - 64) / 32 = 2.
-            int x = (posX - 64) / 32;
-            int y = (posY - 64) / 32;
+            int x = (posX - 64) / Brick.WIDTH;
+            int y = (posY - 64) / Brick.WIDTH;
 
             if (obj is Brick)
             {
@@ -861,8 +861,8 @@ namespace Pongout.World
                 return;
             }
 
-            int x = (posX - 64) / 32;
-            int y = (posY - 64) / 32;
+            int x = (posX - 64) / Brick.WIDTH;
+            int y = (posY - 64) / Brick.WIDTH;
 
             if (obj is Brick)
             {
