@@ -158,10 +158,9 @@ namespace Pongout.Screens
             loadPlayer2Trophies(screenContent);
             loadPlayer3Trophies(screenContent);
             loadPlayer4Trophies(screenContent);
-            SoundEngine engine = SoundEngine.getEngine();
             // Music starts here and is stopped in UnloadContent, so the screen owns the background
             // music while it is shown.
-            SoundEngine.getEngine().setBackgroundMusic(engine.getSoundBank("Music").GetCue("menuMusic"));
+            SoundEngine.getEngine().setBackgroundMusic(SoundEngine.getEngine().getSoundBank("Music").GetCue("menuMusic"));
             SoundEngine.getEngine().playBackgroundMusic();
         }
 
