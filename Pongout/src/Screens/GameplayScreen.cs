@@ -1736,51 +1736,51 @@ namespace Pongout.Screens
                 {
                     // Which texture and bar names are used depends on the side. Left and right use
                     // vertical bars, and top and bottom use horizontal bars.
-                    Texture2D temp = null;
-                    Texture2D temp2 = null;
-                    string horizLifeBar1 = "";
-                    string horizLifeBar6 = "";
+                    Texture2D cannon1 = null;
+                    Texture2D cannon2 = null;
+                    string barStart = "";
+                    string barEnd = "";
 
                     switch (p.myPlayer)
                     {
 
                         case PlayerIndex.One:
-                            temp = content.Load<Texture2D>("LifeBar\\Cannons\\projectorld");
-                            temp2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorlu");
+                            cannon1 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorld");
+                            cannon2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorlu");
 
-                            horizLifeBar1 = "vertbar1b";
-                            horizLifeBar6 = "vertbar6b";
+                            barStart = "vertbar1b";
+                            barEnd = "vertbar6b";
                             break;
 
                         case PlayerIndex.Two:
-                            temp = content.Load<Texture2D>("LifeBar\\Cannons\\projectorrd");
-                            temp2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorru");
+                            cannon1 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorrd");
+                            cannon2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorru");
 
-                            horizLifeBar1 = "vertbar1b";
-                            horizLifeBar6 = "vertbar6b";
+                            barStart = "vertbar1b";
+                            barEnd = "vertbar6b";
                             break;
 
                         case PlayerIndex.Three:
-                            temp = content.Load<Texture2D>("LifeBar\\Cannons\\projectortr");
-                            temp2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectortl");
+                            cannon1 = content.Load<Texture2D>("LifeBar\\Cannons\\projectortr");
+                            cannon2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectortl");
 
-                            horizLifeBar1 = "horizbar1b";
-                            horizLifeBar6 = "horizbar6b";
+                            barStart = "horizbar1b";
+                            barEnd = "horizbar6b";
                             break;
 
                         case PlayerIndex.Four:
-                            temp = content.Load<Texture2D>("LifeBar\\Cannons\\projectorbr");
-                            temp2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorbl");
+                            cannon1 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorbr");
+                            cannon2 = content.Load<Texture2D>("LifeBar\\Cannons\\projectorbl");
 
-                            horizLifeBar1 = "horizbar1b";
-                            horizLifeBar6 = "horizbar6b";
+                            barStart = "horizbar1b";
+                            barEnd = "horizbar6b";
                             break;
 
                         default:
                             break;
                     }
 
-                    LifeBar bar = new LifeBar(temp, temp2, horizLifeBar1, horizLifeBar6,p);
+                    LifeBar bar = new LifeBar(cannon1, cannon2, barStart, barEnd,p);
                     world.addObject(bar);
                 }
             }
