@@ -623,7 +623,7 @@ namespace Pongout.Screens
 
             if (noHumman)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < InputState.MaxInputs; i++)
                 {
                     if (input.IsPauseGame((PlayerIndex)i))
                     {
@@ -754,7 +754,7 @@ namespace Pongout.Screens
                 }
                 else
                 {
-                    Rectangle r = new Rectangle(352, 72, 576, 576);
+                    Rectangle r = new Rectangle(GameWorld.WorldStartingPositionX, GameWorld.WorldStartingPositionY, 576, 576);
                     spriteBatch.Draw(ScreenManager.blankTexture, r, new Color(Color.Black, (byte)225));
 
                     string line1 = "Waiting For";
@@ -859,7 +859,7 @@ namespace Pongout.Screens
         private void setUpGameWorld()
         {
             //create the camera
-            Camera cam = new Camera(new Vector2(352, 72), 576, 576);
+            Camera cam = new Camera(new Vector2(GameWorld.WorldStartingPositionX, GameWorld.WorldStartingPositionY), 576, 576);
 
             //create the world
             world = new GameWorld(576, 576, cam, ScreenManager.Game, this);
