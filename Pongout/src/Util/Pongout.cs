@@ -945,16 +945,16 @@ using System;
             // The differences handled below are 2/-2 (half turn), -1/3 (quarter turn one way) and
             // 1 (quarter turn the other way); any other difference leaves deg at 0 and the
             // triangle does not turn.
-            int deg = (topNum - (int)this.currentDirection);
+            int facingDiff = (topNum - (int)this.currentDirection);
             this.currentDirection = this.newDirection;
             ((EquilateralTriangle)this.poly).PointFacing = this.currentDirection;
 
             this.deg = 0;
-            if (deg == 2 || deg == -2) {
+            if (facingDiff == 2 || facingDiff == -2) {
                 this.deg = 180;
-            } else if (deg == -1 || deg == 3) {
+            } else if (facingDiff == -1 || facingDiff == 3) {
                 this.deg = 90;
-            } else if (deg == 1) {
+            } else if (facingDiff == 1) {
                 this.deg = -90;
             }
 
@@ -962,10 +962,10 @@ using System;
             // The turn is spread over the fade-in, which takes about 255 / rateOfFade updates, so
             // each update adds rateOfFade * deg / 255 degrees; with rateOfFade 2 and a 90 degree
             // turn that is about 0.7 degrees per update.
-            double totalTime = this.rateOfFade * this.deg / 255d;
+            double degreesPerUpdate = this.rateOfFade * this.deg / 255d;
             // Converts the per-update step from degrees to radians; update() adds this to
             // currentRotationRad once per frame while fading in.
-            this.radiansPerUnitTime = totalTime * Math.PI / 180;
+            this.radiansPerUnitTime = degreesPerUpdate * Math.PI / 180;
         }
 
         public override void update(GameTime time) {
