@@ -78,10 +78,10 @@ namespace  Pongout.Screens
                 IEnumerable<SignedInGamer> gamers = NetworkSessionComponent.ChooseGamers(sessionType, ControllingPlayer.Value);
 
                 // Start the asynchronous operation.
-                IAsyncResult networkSession = NetworkSession.BeginFind(sessionType, gamers, null, null, null);
+                IAsyncResult asyncResult = NetworkSession.BeginFind(sessionType, gamers, null, null, null);
 
                 // Create the busy screen.
-                NetworkBusyScreen busyScreen = new NetworkBusyScreen(networkSession);
+                NetworkBusyScreen busyScreen = new NetworkBusyScreen(asyncResult);
 
                 busyScreen.OperationCompleted += QuickMatchFound;
 
@@ -211,13 +211,13 @@ namespace  Pongout.Screens
 
                 gamers = NetworkSessionComponent.ChooseGamers(sessionType, ControllingPlayer.Value);
 
-                IAsyncResult networkSession;
-                networkSession = NetworkSession.BeginFind(sessionType, gamers, null, null, null);
+                IAsyncResult asyncResult;
+                asyncResult = NetworkSession.BeginFind(sessionType, gamers, null, null, null);
 
                 // Push a busy screen.
                 NetworkBusyScreen busyScreen;
 
-                busyScreen = new NetworkBusyScreen(networkSession);
+                busyScreen = new NetworkBusyScreen(asyncResult);
 
                 busyScreen.OperationCompleted += FindSessionsOperationCompleted;
 
