@@ -89,11 +89,7 @@ namespace  Pongout.Screens
             }
             catch (Exception exc)
             {
-                NetworkErrorScreen networkErrorScreen;
-
-                networkErrorScreen = new NetworkErrorScreen(exc);
-
-                ScreenManager.AddScreen(networkErrorScreen, ControllingPlayer);
+                ScreenManager.AddScreen(new NetworkErrorScreen(exc), ControllingPlayer);
             }
         }
 
@@ -133,11 +129,7 @@ namespace  Pongout.Screens
             }
             catch (Exception exc)
             {
-                NetworkErrorScreen networkErrorScreen;
-
-                networkErrorScreen = new NetworkErrorScreen(exc);
-
-                ScreenManager.AddScreen(networkErrorScreen, ControllingPlayer);
+                ScreenManager.AddScreen(new NetworkErrorScreen(exc), ControllingPlayer);
             }
         }
         /// <summary>
@@ -192,11 +184,7 @@ namespace  Pongout.Screens
              }
             catch (Exception exc)
             {
-                NetworkErrorScreen networkErrorScreen;
-
-                networkErrorScreen = new NetworkErrorScreen(exc);
-
-                ScreenManager.AddScreen(networkErrorScreen, ControllingPlayer);
+                ScreenManager.AddScreen(new NetworkErrorScreen(exc), ControllingPlayer);
             }
         }
 
@@ -225,11 +213,7 @@ namespace  Pongout.Screens
             }
             catch (Exception exc)
             {
-                NetworkErrorScreen networkErrorScreen;
-
-                networkErrorScreen = new NetworkErrorScreen(exc);
-
-                ScreenManager.AddScreen(networkErrorScreen, ControllingPlayer);
+                ScreenManager.AddScreen(new NetworkErrorScreen(exc), ControllingPlayer);
             }
         }
 
@@ -279,9 +263,8 @@ namespace  Pongout.Screens
         {
             base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
 
-            NetworkManager network = NetworkManager.Instance;
             // Set again on every update while this screen is active.
-            network.IsNetworked = true;
+            NetworkManager.Instance.IsNetworked = true;
         }
     }
 }

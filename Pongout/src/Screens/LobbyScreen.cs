@@ -210,8 +210,7 @@ namespace Pongout.Screens
                 List<NetworkMessage> gs = networkManager.getMessagesByType(NetworkMessageType.GameSettings);
 
                 GameSettingsMessage gsMsg = gs[0] as GameSettingsMessage;
-                GameSettings gset = gsMsg.GameSettings;
-                Pongout.Instance.GameSettings = gset;
+                Pongout.Instance.GameSettings = gsMsg.GameSettings;
             }
             else
             {
