@@ -260,16 +260,16 @@ namespace Pongout.Screens
             // game settings too.
             Pongout.Instance.GameSettings.PlayerInfos = this.spots;
 
-            // Counts every filled seat, AI included, despite the name.
-            int humans = 0;
+            // Counts every filled seat, AI included.
+            int numPlayers = 0;
             foreach (Spot s in this.spots)
             {
                 if (s.choice != PongoutData.Player_Choice.None)
-                    ++humans;
+                    ++numPlayers;
             }
 
-            Pongout.Instance.GameSettings.NumberOfPlayers = humans;
-            switch (humans)
+            Pongout.Instance.GameSettings.NumberOfPlayers = numPlayers;
+            switch (numPlayers)
             {
                 case 0:
                     Pongout.Instance.GameSettings.PlayerMode = PongoutData.Game_Mode.None;
