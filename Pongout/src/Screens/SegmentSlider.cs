@@ -69,7 +69,7 @@ namespace Pongout.Screens
             get { return sliderSeg; }
             // Every write is clamped to 1..10, which keeps the segmentOffsets index in draw within
             // 0..9.
-            set { sliderSeg = (int)(MathHelper.Clamp(value,1,10)); }
+            set { sliderSeg = MathHelper.Clamp(value,1,10); }
         }
         public event EventHandler<PlayerIndexEventArgs> SliderMove
         {
