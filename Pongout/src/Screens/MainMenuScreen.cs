@@ -271,9 +271,8 @@ namespace Pongout.Screens
                     showMarketplace = false;
                 }
 
-                NetworkManager networkManager = NetworkManager.Instance;
                 // Reset on every focused frame, so returning here always leaves networked mode.
-                networkManager.IsNetworked = false;
+                NetworkManager.Instance.IsNetworked = false;
             }
         }
         #endregion
