@@ -39,9 +39,7 @@ namespace Pongout.Screens
             TextButton resume;
             TextButton quit;
 
-            int x = ScreenManager.GraphicsDevice.Viewport.Width;
-
-            pos.X = x / 2 - headerFont.MeasureString("Resume").X / 2;
+            pos.X = ScreenManager.GraphicsDevice.Viewport.Width / 2 - headerFont.MeasureString("Resume").X / 2;
             resume = new TextButton(pos, "Resume", headerFont);
             this.addComponenet(resume);
 
