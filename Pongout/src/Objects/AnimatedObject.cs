@@ -40,7 +40,7 @@ namespace Pongout.Objects
         protected ContentManager content;              // Common ContentManager
         protected Color tint;                           // Color Object for TINTING Objects!!!!
         protected bool visible;
-        protected float animationSpeed;
+        protected float frameDuration;
         protected float timeSinceFlip;
         protected int startFrame;
         protected int endFrame;
@@ -66,8 +66,8 @@ namespace Pongout.Objects
 
         public float FrameDurration
         {
-            get { return animationSpeed; }
-            set { animationSpeed = value; }
+            get { return frameDuration; }
+            set { frameDuration = value; }
         }
 
         public int StartFrame
@@ -101,7 +101,7 @@ namespace Pongout.Objects
         {
             LoadSpriteSheets();
             tint = Color.White;
-            this.animationSpeed = 100;
+            this.frameDuration = 100;
             visible = true;
             // -1 marks no frame range set; draw would ask the sheet for frame -1 unless a range is
             // set first.
@@ -124,7 +124,7 @@ namespace Pongout.Objects
             this.endFrame = end;
             this.currentFrame = startFrame;
             tint = Color.White;
-            this.animationSpeed = frameDur;
+            this.frameDuration = frameDur;
             visible = true;
             this.reverse = false;
         }
@@ -140,7 +140,7 @@ namespace Pongout.Objects
             this.endFrame = spriteSheetList[(int)sSType].GetIndex(end);
             this.currentFrame = startFrame;
             tint = Color.White;
-            this.animationSpeed = frameDur;
+            this.frameDuration = frameDur;
             visible = true;
             this.reverse = false;
         }
@@ -157,7 +157,7 @@ namespace Pongout.Objects
             this.endFrame = spriteSheetList[(int)sSType].GetIndex(end);
             this.currentFrame = startFrame;
             tint = Color.White;
-            this.animationSpeed = frameDur;
+            this.frameDuration = frameDur;
             visible = true;
             this.reverse = false;
         }
@@ -175,7 +175,7 @@ namespace Pongout.Objects
             this.endFrame = end;
             this.currentFrame = startFrame;
             tint = Color.White;
-            this.animationSpeed = frameDur;
+            this.frameDuration = frameDur;
             visible = true;
             this.reverse = false;
         }
@@ -207,7 +207,7 @@ namespace Pongout.Objects
 
             // After a flip the timer resets to zero and drops the leftover time, so the animation
             // is slightly slower than one frame per FrameDurration and never skips frames.
-            if (timeSinceFlip > animationSpeed)
+            if (timeSinceFlip > frameDuration)
             {
                 timeSinceFlip = 0.0f;
                 if (Reverse)

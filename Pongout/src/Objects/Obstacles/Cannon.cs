@@ -78,9 +78,9 @@ namespace Pongout.Objects.Obstacles
         {
 
             // The facing steps one of sixteen positions each time elapsed time passes
-            // animationSpeed, wrapping from NNW back to N.
+            // frameDuration, wrapping from NNW back to N.
             float total = timeSinceFlip + time.ElapsedGameTime.Milliseconds;
-            if (total > animationSpeed)
+            if (total > frameDuration)
             {
                 cannonDirection = (cannonDirections)((int)cannonDirection + 1);
                 if (cannonDirection > cannonDirections.NNW)
