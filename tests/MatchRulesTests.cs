@@ -270,9 +270,18 @@ namespace Pongout.Tests
                 for (int lives = 2; lives >= 0; lives--)
                 {
                     // Another player's ball comes at the bar from behind Two's paddle, while the
-                    // bar slides up, then down, then up.
-                    Assert.True(RunUntil(() => bar.State == LifeState.Active && (bar.PhysicalInfo.Velocity.Y < 0) == (lives != 1) &&
-                        (ball = world.Balls.FirstOrDefault(b => b.Owner != two && b.Visible)) != null, 10 * 60));
+                    // bar slides up, then down, then up. Meanwhile the balls that the idle paddles
+                    // fire on their own are stopped, so that none of them takes a life.
+                    Assert.True(RunUntil(() =>
+                    {
+                        foreach (Ball loose in world.Balls.Where(b => !b.PhysicalInfo.Still))
+                        {
+                            loose.PhysicalInfo.Still = true;
+                            loose.PhysicalInfo.Collideable = false;
+                        }
+                        return bar.State == LifeState.Active && (bar.PhysicalInfo.Velocity.Y < 0) == (lives != 1) &&
+                            (ball = world.Balls.FirstOrDefault(b => b.Owner != two && b.Visible)) != null;
+                    }, 10 * 60));
                     Serve(ball, new Vector2(566, bar.poly.CenterPoint.Y - 8), new Vector2(-300, 0));
                     Assert.True(RunUntil(() => two.Lives == lives, 10));
                     Assert.Equal(LifeState.Dying, bar.State);
