@@ -295,6 +295,21 @@ namespace Pongout.Tests
         }
 
         [Fact]
+        public void WhenEveryPlayerIsKnockedOutTheLifeMatchStillPlaysToItsEnd()
+        {
+            GameThread.Run(game =>
+            {
+                GameWorld world = StartMatch(Game_Mode.LifeBaddle, "X-Out", 2);
+                GameplayScreen match = Assert.IsType<GameplayScreen>(GameThread.Top);
+                Player one = PlayerOf(world, PlayerIndex.One), two = PlayerOf(world, PlayerIndex.Two);
+                match.killPlayer(one, two);
+                match.killPlayer(two, one);
+                Assert.True(RunUntil(() => GameThread.Top is GameEndScreen, 30 * 60));
+                Assert.Empty(world.Paddles);
+            });
+        }
+
+        [Fact]
         public void ABallPassesItsOwnersLifeBarWhileTheOtherBallsKeepMoving()
         {
             GameThread.Run(game =>

@@ -164,9 +164,10 @@ namespace Pongout.World
             m_AIManager.Update(gameTime);
             
             // The leader starts as the first paddle's owner. UpdatePaddleInformation replaces it
-            // only on a strictly higher score, so on a tie the earlier paddle keeps the lead. This
-            // line needs at least one paddle.
-            _WinningPlayer = myPaddles[0].Owner;
+            // only on a strictly higher score, so on a tie the earlier paddle keeps the lead. Once
+            // every player is knocked out no paddle is left, and the last leader stays.
+            if (myPaddles.Count > 0)
+                _WinningPlayer = myPaddles[0].Owner;
 
             UpdatePaddleInformation(gameTime);
 
