@@ -306,6 +306,8 @@ namespace Pongout.Tests
                 match.killPlayer(two, one);
                 Assert.True(RunUntil(() => GameThread.Top is GameEndScreen, 30 * 60));
                 Assert.Empty(world.Paddles);
+                GameThread.Press(Keys.Enter);
+                Assert.IsType<TotalScoreScreen>(GameThread.Top);
             });
         }
 
